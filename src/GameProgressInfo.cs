@@ -71,7 +71,7 @@ public class GameProgressInfo : MonoBehaviour {
         foreach (GameSectionsData gameSectionsData in gameSectionsDatas) {
             for (int j = 0; j < gameSectionsData.gameSections.Count; j++) {
                 GameSectionData section = gameSectionsData.gameSections[j];
-                SectionConfig config = GameConfig.GetSection(gameType, section.Id);
+                ResponseSection config = GameConfig.GetSection(gameType, section.Id);
                 if (config != null && section.GetCompletedLevelCount() == GameConfig.GetLevelsCount(gameType, section.Id)) {
                     completedSectionIndexes.Add(j);
                 }

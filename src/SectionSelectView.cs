@@ -93,7 +93,7 @@ public class SectionSelectView : AnimateView
     {
         Pelvavik.Singleton<HUIEventManager>.Instance.RemoveUIEventListener(enUIEventID.Data_UnLockSection, OnUnLockSection);
 
-        ClearCaches();
+        Clear();
         PlayFlyOutAudioDelay(0.1f);
         SetActive(false);
         // The exit path calls this directly, so items are destroyed at once without waiting for an
@@ -336,7 +336,7 @@ public class SectionSelectView : AnimateView
             AudioManager.PlayOneShot(eAudioId.firework);
             yield return new WaitForSeconds(0.3f);
 
-            var go = mCaches.Find(s => s.name == mContext.newAchSectionId.ToString());
+            var go = caches.Find(s => s.name == mContext.newAchSectionId.ToString());
             if (go)
                 go.transform.Find("imgBadge").GetComponent<Animator>().Play("AchStar", -1, 0);
 

@@ -190,7 +190,7 @@ public class UnLockGameView : AnimateView
             ContextManager.Instance.Push(new VideoLoadingContext(OnVideoLoadingClosed));
             // Polls while the loading spinner shows; closing the spinner stops this coroutine
             // through OnVideoLoadingClosed.
-            StartCoroutine(checkVideoReady());
+            StartCoroutine("checkVideoReady");
         }
         PbAnalytics.LogAppEvent(enFirebase.video_click, new Dictionary<string, object>(){
             {"State", hasRewardVideo ? "ready" : "not_ready"},    
@@ -234,8 +234,6 @@ public class UnLockGameView : AnimateView
 
     void OnVideoLoadingClosed()
     {
-        // Stopping by name only affects coroutines started by name; this one is started from an
-        // IEnumerator.
         StopCoroutine("checkVideoReady");
     }
 

@@ -190,7 +190,7 @@ public class UnLockSectionView : AnimateView
             }
 
             ContextManager.Instance.Push(new VideoLoadingContext(OnVideoLoadingClosed));
-            StartCoroutine(checkVideoReady());
+            StartCoroutine("checkVideoReady");
         }
 
         PbAnalytics.LogAppEvent(enFirebase.video_click, new Dictionary<string, object>(){

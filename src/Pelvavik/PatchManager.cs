@@ -416,7 +416,7 @@ namespace Pelvavik
                 {
                     if (downLoadCount > 0)
                     {
-						LauncherView.SetProgress((downLoadCount - downLoadList.Count + 1) + "/" + downLoadCount,
+						LauncherView.SetProgress((downLoadCount - downLoadList.Count) + "/" + downLoadCount,
                             Mathf.RoundToInt(Mathf.Lerp(30, 50, (float) (downLoadCount - downLoadList.Count) / downLoadCount)), 0.2f
                             , null);
                     }
@@ -446,7 +446,7 @@ namespace Pelvavik
 
         private void OnDownLoadSectionFileFailured(string url, string error)
         {
-            LogError("OnDownLoadSectionFileFailure:" + url + "  " + error);
+            LogUtil.LogError("OnDownLoadSectionFileFailure:" + url + "  " + error);
             foreach (var task in downLoadList)
             {
                 MonoSingleton<DownLoadManager>.Instance.CancelDownload(task.ResponseSection.Url);
