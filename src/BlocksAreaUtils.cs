@@ -179,7 +179,7 @@ public class BlocksAreaUtils: MonoBehaviour{
 				col++;
 			} 
 		} else if (pos.x - startPos.x < 0){
-			if (Mathf.Abs(pos.x - startPos.x) - col * cellWidth>= cellWidth / 2) {
+			if (Mathf.Abs(pos.x - startPos.x) + col * cellWidth>= cellWidth / 2) {
 				col--;
 			}
 		} 
@@ -189,7 +189,7 @@ public class BlocksAreaUtils: MonoBehaviour{
 				row++;
 			} 
 		} else if (pos.y - startPos.y < 0){
-			if (Mathf.Abs(pos.y - startPos.y) - row * cellWidth >= cellWidth /2 ){
+			if (Mathf.Abs(pos.y - startPos.y) + row * cellWidth >= cellWidth /2 ){
 				row--;
 			}			
 		} 

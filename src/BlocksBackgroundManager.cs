@@ -22,8 +22,8 @@ public class BlocksBackgroundManager : MonoBehaviour {
 			Destroy (cells [i]);
 		}
 		cells.Clear();
-		Color oddColor = ColorUtils.parseColorStr("#41495bff");
-		Color evenColor =  ColorUtils.parseColorStr("#535b6eff");
+		Color oddColor = BlocksLevelLoader.parseColorStr("#41495bff");
+		Color evenColor =  BlocksLevelLoader.parseColorStr("#535b6eff");
 
 		float width = BlocksAreaUtils.instance.getGameAreaWidth () / BlocksAreaUtils.CELL_COUNT;
 		List<List<int>> cellStatus = levelData.getCellsStatus ();

@@ -124,7 +124,7 @@ public class BlocksLevelModify : MonoBehaviour {
 		copyedCellsStatus [row] [col] = currenModifyCellStatus;
 	}
 	public void save(){
-		BlocksLevelSelector.instance.levels [itemIndex].setCellsStatus (copyedCellsStatus);
+		BlocksLevelSelector.instance.levels [itemIndex].setCellsStatus (copyedCellsStatus.ConvertAll (row => new List<int> (row)));
 	}
 	/// <summary>
 	/// Both text fields must hold integers, since int.Parse throws on anything else; the board is

@@ -199,9 +199,9 @@ public class BlocksLevelSelector : MonoBehaviour {
 			levels.RemoveAt (oriIndex); 
 			levels.Insert (newIndex, index);
 		} else if (oriIndex < newIndex) {
-			// Moving down: inserting first keeps oriIndex pointing at the original, and removing
+			// Moving down: inserting one past the target keeps oriIndex pointing at the original, and removing
 			// it shifts the copy back onto newIndex.
-			levels.Insert (newIndex, levels [oriIndex]);
+			levels.Insert (newIndex + 1, levels [oriIndex]);
 			levels.RemoveAt (oriIndex); 
 		}
 		ScrollList.RefillCells (0);

@@ -1,6 +1,4 @@
 using Pelvavik;
-using Pelvavik.Asset;
-using Pelvavik.Msg;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Pelvavik.Msg;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;

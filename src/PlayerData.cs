@@ -1,5 +1,4 @@
 using Pelvavik;
-using Pelvavik.Msg;
 using Newtonsoft.Json;
 using System;
 using UnityEngine;

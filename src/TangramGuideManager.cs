@@ -56,6 +56,12 @@ public class TangramGuideManager : MonoBehaviour
     public void init(List<PieceController> controllers)
     {
         this.controllers = controllers;
+        // A reset starts the guide again from the first piece.
+        currentIndex = 0;
+        stopAnim();
+        if (shineSequence != null)
+            shineSequence.Kill();
+        shineSequence = null;
     }
 
     /// <summary>

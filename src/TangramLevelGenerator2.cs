@@ -224,19 +224,20 @@ public class TangramLevelGenerator2 : MonoBehaviour
             if (success)
             {
                 List<TangramPieceData> obstacles = new List<TangramPieceData>();
+                List<TangramPieceData> pieces = new List<TangramPieceData>(pieceDatas);
                 // The loop walks backwards so that RemoveAt does not skip the next element.
-                // Obstacles end up in reverse order, and they are removed from the editor's own
-                // pieceDatas list.
+                // Obstacles end up in reverse order, and they are removed from a copy, so the
+                // editor's own pieceDatas list stays whole for the next save.
                 for (int i = pieceDatas.Count - 1; i >= 0; i--)
                 {
                     if (pieceDatas[i].getIsObstacle())
                     {
                         obstacles.Add(pieceDatas[i]);
-                        pieceDatas.RemoveAt(i);
+                        pieces.RemoveAt(i);
                     }
                 }
 
-                levelData.setPieces(new List<TangramPieceData>(pieceDatas));
+                levelData.setPieces(pieces);
                 levelData.setObstaclePieces(new List<TangramPieceData>(obstacles));
                 // The grid size is stored with the level, so selector thumbnails no longer fall
                 // back to OLD_CELL_COUNT.

@@ -315,9 +315,8 @@ public class TangramLevelLoader : MonoBehaviour {
 
             var pc = piece.GetComponent<PieceController>();
 
-            // Obstacle indices restart at 0, but each controller is appended after the tray pieces
-            // in controllers.
-            pc.setPieceData(true, _pieces.Count, _pieceData, i, this, false, colliders, getCenterPointForPiece(_pieceData).x);
+            // Obstacle indices continue after the tray pieces, as their places in controllers do.
+            pc.setPieceData(true, _pieces.Count, _pieceData, _pieces.Count + i, this, false, colliders, getCenterPointForPiece(_pieceData).x);
 
             controllers.Add(pc);
 
@@ -325,8 +324,8 @@ public class TangramLevelLoader : MonoBehaviour {
             pc.setAsObstaclePieces();
         }
 
-        // The guide is set up only after every controller, obstacles included, exists.
-        TangramGuideManager.instance.init(controllers);
+        // The guide walks the tray pieces only; obstacles never move.
+        TangramGuideManager.instance.init(controllers.GetRange(0, _pieces.Count));
         TangramGuideManager.instance.playAnim();
     }
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using Algorithms;
 using UnityEngine;
 
 namespace Pelvavik

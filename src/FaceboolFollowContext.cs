@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class FaceboolFollowContext : BaseContext
+{
+    public FaceboolFollowContext() : base(UIType.FacebookFollowView)
+    {
+    }
+}

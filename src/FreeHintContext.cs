@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class FreeHintContext : BaseContext
+{
+    public FreeHintContext() : base(UIType.FreeHintView)
+    {
+    }
+}

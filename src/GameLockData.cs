@@ -1,0 +1,39 @@
+using Pelvavik;
+
+/// <summary>
+/// Sections that need coins to play: locked until bought. Bought sections are saved as
+/// "TYPE_id" names.
+/// </summary>
+public class GameLockData : MonoSingleton<GameLockData>
+{
+    GameUnlockData mBoughtSections;
+
+    GameUnlockData BoughtSections
+    {
+        get
+        {
+            if (mBoughtSections == null)
+            {
+                mBoughtSections = new GameUnlockData("PUZZLEBOX_UNLOCK_SECTIONS", false);
+                mBoughtSections.ReadUnlockData();
+            }
+            return mBoughtSections;
+        }
+    }
+
+    public bool IsLock(GameType gameType, int sectionId, bool log = false)
+    {
+        var section = GameConfig.GetSection(gameType, sectionId);
+        bool isLock = section != null && section.NeedUnlock && !BoughtSections.IsUnlock(gameType + "_" + sectionId);
+        if (log)
+        {
+            LogUtil.Log("GameLockData.IsLock " + gameType + "_" + sectionId + ":" + isLock);
+        }
+        return isLock;
+    }
+
+    public void UnlockSection(GameType gameType, int sectionId)
+    {
+        BoughtSections.DoUnlockGame(gameType + "_" + sectionId, enUnlockGameType.buy, false);
+    }
+}

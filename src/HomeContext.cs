@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class HomeContext : BaseContext
+{
+    public HomeContext() : base(UIType.HomeView)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// What opened the shop.
+/// </summary>
+public enum IAPFrom
+{
+    other
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The page a purchase was made on.
+/// </summary>
+public enum IAPPage
+{
+    Shop,
+    Promotion
+}

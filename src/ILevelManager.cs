@@ -1,0 +1,4 @@
+public interface ILevelManager
+{
+    void playGame(int section, int level);
+}

@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class LanguageSettingContext : BaseContext
+{
+    public LanguageSettingContext() : base(UIType.LanguageSettingView)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class LevelSelectContext : BaseContext
+{
+    public LevelSelectContext() : base(UIType.LevelSelectView)
+    {
+    }
+}

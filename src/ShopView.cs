@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Pelvavik;
+
+/// <summary>
+/// The shop: one row per product and the video row. Closing it without a purchase or video tap
+/// offers coins for a video.
+/// </summary>
+public class ShopView : AnimateView
+{
+    /// <summary>
+    /// Set when the player starts a purchase or a video in the shop.
+    /// </summary>
+    public static bool hasUserAction = false;
+
+    public Transform content;
+    public GameObject shopItemPrefab;
+    public ShopVideoADItem videoItem;
+
+    List<GameObject> caches = new List<GameObject>();
+
+    public override void OnEnter(BaseContext context)
+    {
+        SetActive(true);
+        hasUserAction = false;
+        Clear();
+        IAPFrom iAPFrom = (context as ShopContext).iAPFrom;
+        foreach (var iAPItem in IAPConfig.itemList)
+        {
+            // The discount products are offered by their own pop-up.
+            if (iAPItem.id.EndsWith("_discount"))
+            {
+                continue;
+            }
+            var go = GameObject.Instantiate(shopItemPrefab);
+            caches.Add(go);
+            go.transform.SetParent(content);
+            go.transform.localScale = Vector3.one;
+            ShopItem item = go.GetComponent<ShopItem>();
+            item.iAPFrom = iAPFrom;
+            item.BindProduct(iAPItem);
+            item.EnableTagImage(null);
+            item.PlayEnterAnimation();
+        }
+        videoItem.iAPFrom = iAPFrom;
+        videoItem.GetComponent<VideoADButton>().videoFrom = VideoClickFrom.shop;
+        videoItem.SetTitle(string.Format(MultiUtils.GetString("str_Watchavideot1"), MonoSingleton<ServerConfig>.Instance.ServerData.adsettings.videoReward));
+        videoItem.PlayEnterAnimation();
+        Singleton<HUIEventManager>.Instance.AddUIEventListener(enUIEventID.UI_Close_Shop, OnCloseShop);
+        base.OnEnter(context);
+    }
+
+    public override void OnExit(BaseContext context)
+    {
+        Singleton<HUIEventManager>.Instance.RemoveUIEventListener(enUIEventID.UI_Close_Shop, OnCloseShop);
+        base.OnExit(context);
+    }
+
+    protected override void OnExitAnimateEnd(BaseContext context)
+    {
+        Clear();
+        SetActive(false);
+    }
+
+    void Clear()
+    {
+        foreach (var item in caches)
+        {
+            GameObject.Destroy(item);
+        }
+        caches.Clear();
+    }
+
+    void OnCloseShop(HUIEvent hUIEvent)
+    {
+        OnBtnCloseClicked();
+    }
+
+    public void OnBtnCloseClicked()
+    {
+        Singleton<ContextManager>.Instance.Pop(UIType.ShopView, true);
+        if (!hasUserAction && GameData.GetVideoADCountForToday() > 0)
+        {
+            Singleton<ContextManager>.Instance.Push(new VideoADPromoViewContext());
+        }
+    }
+}

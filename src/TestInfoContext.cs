@@ -1,0 +1,8 @@
+using Pelvavik;
+
+public class TestInfoContext : BaseContext
+{
+    public TestInfoContext() : base(UIType.TestInfoView)
+    {
+    }
+}

@@ -1,0 +1,20 @@
+/// <summary>
+/// Level manager of the UNROLLBALL mode, whose gameplay is not in this code: playing a level loads the
+/// mode's scene with the section's levels read.
+/// </summary>
+public class UnrollBallLevelManager : BaseLevelHelper<object>
+{
+    public UnrollBallLevelManager(GameType gameType) : base(gameType)
+    {
+    }
+
+    public override bool RefreshLevelData()
+    {
+        return false;
+    }
+
+    public override string GetSceneName()
+    {
+        return "UnrollBall";
+    }
+}

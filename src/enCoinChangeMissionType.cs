@@ -1,0 +1,7 @@
+/// <summary>
+/// The mission a mission coin reward came from.
+/// </summary>
+public enum enCoinChangeMissionType
+{
+    nothing
+}

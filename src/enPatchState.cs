@@ -1,0 +1,8 @@
+/// <summary>
+/// How the launch-time update ended.
+/// </summary>
+public enum enPatchState
+{
+    Failed,
+    Success
+}

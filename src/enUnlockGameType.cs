@@ -1,0 +1,5 @@
+public enum enUnlockGameType
+{
+    trial,
+    buy
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Where experience came from.
+/// </summary>
+public enum enXpChangeType
+{
+    game
+}

@@ -1,0 +1,4 @@
+public interface iApplicationListener
+{
+    void OnApplicationQuit();
+}

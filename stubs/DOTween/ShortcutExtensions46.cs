@@ -1,0 +1,23 @@
+// Stand-in for the tween library (DG.Tweening): ShortcutExtensions46, fades of UI graphics (Image, Text)
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+    public static class ShortcutExtensions46
+    {
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+        {
+            return new Tweener(target, duration, () =>
+            {
+                float from = target.color.a;
+                return p =>
+                {
+                    Color c = target.color;
+                    c.a = from + (endValue - from) * p;
+                    target.color = c;
+                };
+            });
+        }
+    }
+}

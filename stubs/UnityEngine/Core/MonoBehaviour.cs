@@ -1,0 +1,29 @@
+// Stand-in for the game engine (UnityEngine): MonoBehaviour, the base of scripts (coroutines, Invoke)
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartRoutine(this, routine, null); }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            object r = EngineHost.Call(this, methodName, value, true);
+            return r is IEnumerator e ? EngineHost.StartRoutine(this, e, methodName) : null;
+        }
+        public void StopCoroutine(Coroutine routine) { EngineHost.StopRoutines(this, routine); }
+        public void StopCoroutine(IEnumerator routine) { EngineHost.StopRoutines(this, routine); }
+        public void StopCoroutine(string methodName) { EngineHost.StopRoutines(this, methodName); }
+        public void StopAllCoroutines() { EngineHost.StopRoutines(this, null); }
+
+        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, 0f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { EngineHost.CancelInvokes(this, null); }
+        public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName); }
+        public bool IsInvoking() { return EngineHost.IsInvoking(this, null); }
+        public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the game engine (UnityEngine.SceneManagement): SceneManager, loading the scenes the host registered
+using System;
+using UnityEngine;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public int buildIndex { get; internal set; }
+        public bool isLoaded { get { return name != null; } }
+    }
+
+    public static class SceneManager
+    {
+        static Scene active;
+
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        public static Scene GetActiveScene() { return active; }
+        public static void LoadScene(string sceneName) { EngineHost.LoadScene(sceneName); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { EngineHost.LoadScene(sceneName); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return EngineHost.LoadSceneAsync(sceneName); }
+
+        internal static void SetActive(string name) { active = new Scene { name = name, buildIndex = -1 }; }
+        internal static void RaiseLoaded() { sceneLoaded?.Invoke(active, LoadSceneMode.Single); }
+    }
+}

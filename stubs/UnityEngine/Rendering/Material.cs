@@ -1,0 +1,23 @@
+// Stand-in for the game engine (UnityEngine): Material, colour and main texture as data
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+        internal Renderer owner;
+
+        public Color color = Color.white;
+        public Texture mainTexture;
+        public int renderQueue = 2000;
+
+        public Material(Shader shader) { }
+
+        public Material(Material source)
+        {
+            name = source.name;
+            color = source.color;
+            mainTexture = source.mainTexture;
+            renderQueue = source.renderQueue;
+        }
+
+    }
+}

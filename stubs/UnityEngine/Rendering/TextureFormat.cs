@@ -1,0 +1,5 @@
+// Stand-in for the game engine (UnityEngine): TextureFormat, the pixel layout of a texture
+namespace UnityEngine
+{
+    public enum TextureFormat { RGB24 = 3 }
+}

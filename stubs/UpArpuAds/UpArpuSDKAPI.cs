@@ -1,0 +1,26 @@
+// Stand-in for the ad SDK (UpArpuAds.Api): UpArpuSDKAPI, starts the SDK; no ad network is reached
+using System;
+using UnityEngine;
+
+namespace UpArpuAds.Api
+{
+    public class UpArpuSDKAPI
+    {
+        public static void initSDK(string appId, string appKey)
+        {
+            Debug.Log("[ads] SDK started for app " + appId);
+        }
+
+        // Runs the action on the next frame, as the SDK's answers come back later.
+        internal static void NextFrame(Action action)
+        {
+            Action once = null;
+            once = () =>
+            {
+                EngineHost.OnFrame -= once;
+                action();
+            };
+            EngineHost.OnFrame += once;
+        }
+    }
+}
