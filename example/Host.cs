@@ -15,7 +15,7 @@ public static class Host
     {
         Scenes.Register();
         Views.Register();
-        Wiring.SceneObject("FirstScene", typeof(FirstScene));
+        Wiring.Scene(("FirstScene", new[] { typeof(FirstScene) }));
     }
 
     public static void Frames(int n)
@@ -115,7 +115,17 @@ public static class Host
         {
             if (!string.IsNullOrEmpty(text.text)) sb.AppendLine("  " + text.transform.parent?.name + "/" + text.name + ": " + text.text);
         }
+        // the pieces a player can drag, where they are and where they fit
+        foreach (var piece in UnityEngine.Object.FindObjectsOfType<PieceController>())
+            sb.AppendLine("  piece " + piece.name + " at " + Xy(piece.transform.position) + " fits at " + Xy(piece.getCorrectPos()));
+        foreach (var piece in UnityEngine.Object.FindObjectsOfType<BlocksPieceController>())
+            sb.AppendLine("  piece " + piece.name + " at " + Xy(piece.transform.position) + " fits at " + Xy(piece.getCorrectPos()));
         return sb.ToString().TrimEnd();
+    }
+
+    static string Xy(Vector3 v)
+    {
+        return v.x.ToString("0.##", CultureInfo.InvariantCulture) + " " + v.y.ToString("0.##", CultureInfo.InvariantCulture);
     }
 
     public static string[] ViewStack()

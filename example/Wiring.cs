@@ -9,10 +9,18 @@ using UnityEngine;
 // component, a blank piece of art); a field whose name says "prefab" gets a prefab asset.
 public static class Wiring
 {
-    // Extra components a field's object must carry beyond its declared type, by "Owner.field".
+    // Extra components a field's object must carry beyond its declared type, by "Owner.field",
+    // or that go with a component wherever it is, by type name.
     public static readonly Dictionary<string, Type[]> Extra = new Dictionary<string, Type[]>();
-    // Children that code finds by path under an object of a type, by type name.
+    // Children that code finds by path, under an object of a type (by type name) or of a field ("Owner.field").
     public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
+    // What the editor wires by hand (a toggle's or button's handler), by component type name.
+    public static readonly Dictionary<string, Action<Component>> Hooks = new Dictionary<string, Action<Component>>();
+    // GameObject fields that point at another object of the scene, by "Owner.field": that object's name.
+    public static readonly Dictionary<string, string> Bind = new Dictionary<string, string>();
+    // The scene's own objects: a field of a game type takes the one of the scene before a new one is made.
+    static readonly List<Component> scope = new List<Component>();
+    static readonly Dictionary<string, GameObject> sceneObjects = new Dictionary<string, GameObject>();
 
     public static GameObject Prefab(string name, params Type[] components)
     {
@@ -21,31 +29,57 @@ public static class Wiring
         return go;
     }
 
-    // A live scene object: built inactive so that Awake sees its fields set, then switched on.
-    public static GameObject SceneObject(string name, params Type[] components)
+    // A scene's objects: built inactive with all their components, so that a field can point at
+    // another of them and Awake sees its fields set, then switched on in order (but for a name
+    // starting with '!', which stays off).
+    public static GameObject[] Scene(params (string name, Type[] components)[] objects)
     {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        Compose(go, components, 0);
-        go.SetActive(true);
-        return go;
+        scope.Clear();
+        sceneObjects.Clear();
+        var built = new List<(GameObject, Type[])>();
+        foreach (var (name, components) in objects)
+        {
+            var go = new GameObject(name.TrimStart('!'));
+            sceneObjects[go.name] = go;
+            go.SetActive(false);
+            foreach (var t in components) scope.Add(go.AddComponent(t));
+            built.Add((go, components));
+        }
+        foreach (var (go, components) in built) Compose(go, components, 0);
+        scope.Clear();
+        var result = new List<GameObject>();
+        for (int i = 0; i < built.Count; i++)
+        {
+            built[i].Item1.SetActive(!objects[i].name.StartsWith("!"));
+            result.Add(built[i].Item1);
+        }
+        return result.ToArray();
     }
 
-    static void Compose(GameObject go, Type[] components, int depth)
+    static void Compose(GameObject go, Type[] components, int depth, string field = null)
     {
         var added = new List<Component>();
-        foreach (var t in components)
+        var types = new List<Type>(components);
+        for (int i = 0; i < types.Count; i++)
+            if (Extra.TryGetValue(types[i].Name, out var with)) types.AddRange(with);
+        foreach (var t in types)
             added.Add(t == typeof(Transform) ? go.transform : go.GetComponent(t) ?? go.AddComponent(t));
+        if (field != null && Children.TryGetValue(field, out var own))
+            foreach (var p in own) Child(go, p);
         foreach (var c in added)
         {
             if (Children.TryGetValue(c.GetType().Name, out var paths))
                 foreach (var p in paths) Child(go, p);
             Fill(c, depth);
+            if (Hooks.TryGetValue(c.GetType().Name, out var hook)) hook(c);
         }
     }
 
+    // "a/b:Text,Image" makes the child a/b carrying those components.
     static GameObject Child(GameObject parent, string path)
     {
+        var spec = path.Split(':');
+        path = spec[0];
         Transform t = parent.transform;
         foreach (var part in path.Split('/'))
         {
@@ -58,6 +92,9 @@ public static class Wiring
             }
             t = found;
         }
+        if (spec.Length > 1)
+            foreach (var typeName in spec[1].Split(','))
+                t.gameObject.AddComponent(Host.FindType(typeName));
         return t.gameObject;
     }
 
@@ -91,7 +128,11 @@ public static class Wiring
         bool isObject = ft == typeof(GameObject);
         if (!isObject && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract)) return null;
         if (depth > 3) return null;
-        Extra.TryGetValue(owner.GetType().Name + "." + name, out var extra);
+        var inScene = scope.Find(c => ft.IsInstanceOfType(c));
+        if (inScene != null) return inScene;
+        string key = owner.GetType().Name + "." + name;
+        if (Bind.TryGetValue(key, out var bound)) return sceneObjects[bound];
+        Extra.TryGetValue(key, out var extra);
         var comps = new List<Type>();
         if (!isObject) comps.Add(ft);
         if (extra != null) comps.AddRange(extra);
@@ -104,7 +145,7 @@ public static class Wiring
         {
             go = Child(owner.gameObject, name);
         }
-        Compose(go, comps.ToArray(), depth + 1);
+        Compose(go, comps.ToArray(), depth + 1, key);
         return isObject ? (object)go : ft == typeof(Transform) ? go.transform : go.GetComponent(ft);
     }
 

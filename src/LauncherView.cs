@@ -61,7 +61,8 @@ public class LauncherView : MonoBehaviour
         GlobalGameController.Instance.Initialize(Resources.Load<GlobalGameConfig>("GlobalGameConfig"));
         GameData.GetPlayerData();
         MonoSingleton<ServerConfig>.Instance.GetServerData();
-        AdsManager.Instance.enabled = true;
+        AdsManager.Instance.loadRewardVideo();
+        AdsManager.Instance.loadInterstitial();
         GameObject iap = new GameObject("IAPManager");
         DontDestroyOnLoad(iap);
         iap.AddComponent<IAPManager>();

@@ -24,16 +24,6 @@ namespace DG.Tweening
             return new Tweener(null, duration, () => p => setter(startValue + (endValue - startValue) * p));
         }
 
-        // The start value is read when the tween first runs.
-        public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
-        {
-            return new Tweener(null, duration, () =>
-            {
-                float from = getter();
-                return p => setter(from + (endValue - from) * p);
-            });
-        }
-
         internal static void Add(Tween t)
         {
             running.Add(t);

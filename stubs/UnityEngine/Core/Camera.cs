@@ -9,9 +9,6 @@ namespace UnityEngine
         public Rect rect = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture;
         public float orthographicSize = 6.4f;
-        public bool orthographic = true;
-        public float depth;
-        public int cullingMask = -1;
 
         // The first enabled camera tagged MainCamera, else the first enabled camera.
         public static Camera main
@@ -19,7 +16,7 @@ namespace UnityEngine
             get
             {
                 var cams = FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
-                return cams.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cams.FirstOrDefault();
+                return cams.FirstOrDefault(c => c.gameObject.tag == "MainCamera") ?? cams.FirstOrDefault();
             }
         }
 

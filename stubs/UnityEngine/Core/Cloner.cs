@@ -39,7 +39,6 @@ namespace UnityEngine
             var g = new GameObject(src.name);
             map[src] = g;
             g.tag = src.tag;
-            g.layer = src.layer;
             if (!src.activeSelf) g.SetActive(false);
             var st = (RectTransform)src.transform;
             var t = (RectTransform)g.transform;

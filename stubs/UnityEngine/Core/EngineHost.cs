@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        class Inv { public MonoBehaviour owner; public string name; public double at; public float repeat; }
+        class Inv { public MonoBehaviour owner; public string name; public double at; }
 
         static readonly List<GameObject> all = new List<GameObject>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
@@ -42,11 +42,10 @@ namespace UnityEngine
             target.SendMessage(message, SendMessageOptions.DontRequireReceiver);
         }
 
-        // Sends a message (e.g. "OnApplicationPause", true) to every component of every live object.
-        public static void SendToAll(string message, object value = null)
+        // What the device tells every live component, e.g. ("OnApplicationPause", true) when the app goes to the background.
+        public static void SendToAll(string message, object value)
         {
-            foreach (var g in LiveObjects())
-                foreach (var c in g.components.ToArray()) if (!c.destroyed) SendWith(c, message, value);
+            foreach (var g in LiveObjects().ToArray()) if (!g.destroyed) g.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public static void Reset()
@@ -300,9 +299,9 @@ namespace UnityEngine
         }
 
         // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time)
         {
-            invokes.Add(new Inv { owner = owner, name = name, at = Time.clock + time, repeat = repeat });
+            invokes.Add(new Inv { owner = owner, name = name, at = Time.clock + time });
         }
 
         internal static void CancelInvokes(MonoBehaviour owner, string name)
@@ -319,8 +318,7 @@ namespace UnityEngine
         {
             foreach (var i in invokes.Where(i => i.at <= Time.clock + 1e-6).OrderBy(i => i.at).ToArray())
             {
-                if (!invokes.Contains(i)) continue;
-                if (i.repeat > 0f) i.at += i.repeat; else invokes.Remove(i);
+                if (!invokes.Remove(i)) continue;
                 if (!i.owner.destroyed) Call(i.owner, i.name, null, true);
             }
         }

@@ -8,14 +8,13 @@ namespace UnityEngine
         static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
 
         public static Vector3 mousePosition { get; set; }
-        public static int touchCount { get { return 0; } }
 
         public static bool GetMouseButton(int button) { return held[button]; }
         public static bool GetMouseButtonDown(int button) { return down[button]; }
         public static bool GetMouseButtonUp(int button) { return up[button]; }
 
         // Presses or releases a button; Down/Up hold until the end of the next frame.
-        public static void SetButton(int button, bool pressed)
+        internal static void SetButton(int button, bool pressed)
         {
             if (pressed && !held[button]) down[button] = true;
             if (!pressed && held[button]) up[button] = true;

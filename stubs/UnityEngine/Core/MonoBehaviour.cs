@@ -17,13 +17,11 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { EngineHost.StopRoutines(this, methodName); }
         public void StopAllCoroutines() { EngineHost.StopRoutines(this, null); }
 
-        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, 0f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
         public void CancelInvoke() { EngineHost.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName); }
         public bool IsInvoking() { return EngineHost.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 }

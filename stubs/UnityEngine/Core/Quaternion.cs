@@ -1,5 +1,6 @@
 // Stand-in for the game engine (UnityEngine): Quaternion rotation value type
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -12,48 +13,27 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-        // ZXY order as the engine does: rotate about z, then x, then y
-        public static Quaternion Euler(float ex, float ey, float ez)
-        {
-            return AngleAxis(ey, Vector3.up) * AngleAxis(ex, Vector3.right) * AngleAxis(ez, Vector3.forward);
-        }
+        // Degrees, applied in the engine's order: about z, then x, then y.
+        public static Quaternion Euler(float ex, float ey, float ez) { return Axis(ey, 0, 1, 0) * Axis(ex, 1, 0, 0) * Axis(ez, 0, 0, 1); }
         public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        static Quaternion Axis(float angle, float ax, float ay, float az)
         {
-            axis = axis.normalized;
             double h = angle * Mathf.Deg2Rad * 0.5;
             float s = (float)Math.Sin(h);
-            return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
+            return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(h));
         }
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w), 1f);
-            return d > 0.999999f ? 0f : (float)(Math.Acos(d) * 2.0 * Mathf.Rad2Deg);
-        }
-
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            if (a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            var q = new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
-            float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-            return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
-        }
-
+        // The inverse of Euler, each angle in [0, 360).
         public Vector3 eulerAngles
         {
             get
             {
-                // inverse of Euler (ZXY): from the rotation matrix
                 float xx = x * x, yy = y * y, zz = z * z;
-                float m12 = 2f * (y * z - w * x);
-                float sx = Mathf.Clamp(-m12, -1f, 1f);
-                float ex, ey, ez;
-                ex = (float)Math.Asin(sx);
+                float sx = Mathf.Clamp(-2f * (y * z - w * x), -1f, 1f);
+                float ex = (float)Math.Asin(sx), ey, ez;
                 if (Math.Abs(sx) < 0.9999f)
                 {
                     ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (xx + yy));
@@ -87,10 +67,6 @@ namespace UnityEngine
             return v + t * q.w + Vector3.Cross(u, t);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) { return Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-        public override bool Equals(object o) { return o is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w); }
-        public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
-        public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
+        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
     }
 }

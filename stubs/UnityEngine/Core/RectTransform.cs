@@ -1,13 +1,8 @@
 // Stand-in for the game engine (UnityEngine): RectTransform, a Transform with a size (every object's transform here)
-using System;
-
 namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
-
         Vector2 _size = new Vector2(100f, 100f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
@@ -29,9 +24,6 @@ namespace UnityEngine
         }
         public Rect rect { get { return new Rect(-pivot.x * _size.x, -pivot.y * _size.y, _size.x, _size.y); } }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) { _size[(int)axis] = size; }
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size) { _size[edge <= Edge.Right ? 0 : 1] = size; }
-
         public void GetWorldCorners(Vector3[] corners)
         {
             Rect r = rect;
@@ -39,14 +31,6 @@ namespace UnityEngine
             corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
             corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
             corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
-        }
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin, 0f);
-            corners[1] = new Vector3(r.xMin, r.yMax, 0f);
-            corners[2] = new Vector3(r.xMax, r.yMax, 0f);
-            corners[3] = new Vector3(r.xMax, r.yMin, 0f);
         }
     }
 }

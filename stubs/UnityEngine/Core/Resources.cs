@@ -47,11 +47,5 @@ namespace UnityEngine
             return o;
         }
 
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Finish();
-            return op;
-        }
     }
 }

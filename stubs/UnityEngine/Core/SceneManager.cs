@@ -9,8 +9,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
     }
 
     public static class SceneManager
@@ -21,10 +19,9 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return active; }
         public static void LoadScene(string sceneName) { EngineHost.LoadScene(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { EngineHost.LoadScene(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return EngineHost.LoadSceneAsync(sceneName); }
 
-        internal static void SetActive(string name) { active = new Scene { name = name, buildIndex = -1 }; }
+        internal static void SetActive(string name) { active = new Scene { name = name }; }
         internal static void RaiseLoaded() { sceneLoaded?.Invoke(active, LoadSceneMode.Single); }
     }
 }

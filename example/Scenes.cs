@@ -1,0 +1,106 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The scenes, as the engine's editor would have stored them: each builder makes the scene's
+// objects with their serialized fields set.
+public static class Scenes
+{
+    public const string TangramTool = "TangramLevelGenerator";
+    public const string BlocksTool = "BlocksLevelSelector";
+
+    public static void Register()
+    {
+        Wiring.Extra["TangramLevelLoader.piecePrefab"] = new[] { typeof(PieceController), typeof(MeshFilter), typeof(MeshRenderer) };
+        Wiring.Extra["BlocksLevelLoader.piecePrefab"] = new[] { typeof(BlocksPieceController) };
+        Wiring.Extra["BlocksPieceController.cellPrefab"] = new[] { typeof(MeshRenderer), typeof(BlocksCellController) };
+        Wiring.Extra["BlocksBackgroundManager.cellPrefab"] = new[] { typeof(MeshRenderer), typeof(BlocksCellController) };
+        Wiring.Extra["BlocksLevelLoader.edgePrefab"] = new[] { typeof(LineRenderer) };
+        EngineHost.RegisterScene(LocalGlobalSetting.SCENE_LOADING, () => Build(("Launcher", new[] { typeof(LauncherView) })));
+        EngineHost.RegisterScene(LocalGlobalSetting.SCENE_HOME, () => Build(("Home", new[] { typeof(HomeController) })));
+        EngineHost.RegisterScene(TangramLevelManager.SCENE_NAME, () =>
+        {
+            var board = Build(
+                ("TangramLevelLoader", new[] { typeof(TangramLevelLoader), typeof(TangramAreaUtils) }),
+                ("TangramGuideManager", new[] { typeof(TangramGuideManager) }))[1];
+            // world units: the board above, the tray below, both centred on x = 0
+            Panel(board, "gameAreaPanel", 0, 1, 6, 6, 0.5f);
+            Panel(board, "selectAreaPanel", 0, -4, 6, 2, 0.5f);
+        });
+        EngineHost.RegisterScene("Blocks", () =>
+        {
+            var board = Build(
+                ("BlocksLevelLoader", new[] { typeof(BlocksLevelLoader), typeof(BlocksAreaUtils) }),
+                ("BlocksLevelGenerator", new[] { typeof(BlocksLevelGenerator) }),
+                ("BlocksBackgroundManager", new[] { typeof(BlocksBackgroundManager) }),
+                ("BlocksGuideManager", new[] { typeof(BlocksGuideManager) }))[1];
+            // 100 units a cell under a parent of scale 0.01; the panels' pivot is their bottom-left corner
+            board.transform.localScale = Vector3.one * 0.01f;
+            Panel(board, "gameAreaPanel", -350, -150, 700, 700, 0);
+            Panel(board, "selectAreaPanel", -350, -600, 700, 400, 0);
+        });
+        Wiring.Bind["TangramLevelSelector.panelModify"] = "TangramLevelGenerator2";
+        Wiring.Extra["TangramLevelSelectorItem.lineRender"] = new[] { typeof(LineRenderer) };
+        Wiring.Extra["TangramLevelGenerator2.nodePrefab"] = new[] { typeof(Image), typeof(TangramGeneratorNodeController) };
+        Wiring.Extra["TangramLevelGenerator2.cellLinePrefab"] = new[] { typeof(LineRenderer) };
+        Wiring.Extra["TangramLevelGenerator2.cells"] = new[] { typeof(GridLayoutGroup) };
+        Wiring.Hooks["TangramLevelSelectorItem"] = c =>
+        {
+            var item = (TangramLevelSelectorItem)c;
+            item.toggle.onValueChanged.AddListener(item.onChecked);
+        };
+        EngineHost.RegisterScene(TangramTool, () =>
+        {
+            Wiring.Extra["LoopVerticalScrollRect.cellPrefab"] = new[] { typeof(TangramLevelSelectorItem) };
+            var tool = Build(
+                ("TangramLevelSelector", new[] { typeof(TangramLevelSelector) }),
+                ("!TangramLevelGenerator2", new[] { typeof(TangramLevelGenerator2), typeof(TouchManager), typeof(TangramAreaUtils) }))[2];
+            // the grid's lower-left node is (0, 0), half a unit a cell
+            Panel(tool, "cellAreaPanel", -2.5f, -2.5f, TangramAreaUtils.CELL_COUNT * 0.5f, TangramAreaUtils.CELL_COUNT * 0.5f, 0);
+        });
+        Wiring.Bind["BlocksLevelSelector.panelModify"] = "BlocksLevelModify";
+        Wiring.Extra["BlocksLevelSelectorItem.grid"] = new[] { typeof(GridLayoutGroup) };
+        Wiring.Extra["BlocksLevelSelectorItem.imagePrefb"] = new[] { typeof(Image) };
+        Wiring.Extra["BlocksLevelModify.pieceColors"] = new[] { typeof(ToggleGroup) };
+        Wiring.Extra["BlocksLevelModify.grid"] = new[] { typeof(GridLayoutGroup) };
+        Wiring.Extra["BlocksLevelModify.colorPrefab"] = new[] { typeof(BlocksLevelModifyColorItem) };
+        Wiring.Extra["BlocksLevelModify.cellPrefab"] = new[] { typeof(BlocksLevelModifyCellStatusItem) };
+        Wiring.Hooks["BlocksLevelSelectorItem"] = c =>
+        {
+            var item = (BlocksLevelSelectorItem)c;
+            item.toggle.onValueChanged.AddListener(item.onChecked);
+        };
+        Wiring.Hooks["BlocksLevelModifyColorItem"] = c =>
+        {
+            var item = (BlocksLevelModifyColorItem)c;
+            item.toggle.onValueChanged.AddListener(item.onChecked);
+        };
+        EngineHost.RegisterScene(BlocksTool, () =>
+        {
+            Wiring.Extra["LoopVerticalScrollRect.cellPrefab"] = new[] { typeof(BlocksLevelSelectorItem) };
+            Build(
+                ("BlocksLevelGenerator", new[] { typeof(BlocksLevelGenerator) }),
+                ("BlocksLevelSelector", new[] { typeof(BlocksLevelSelector) }),
+                ("!BlocksLevelModify", new[] { typeof(BlocksLevelModify) }));
+        });
+    }
+
+    // Every scene has its main camera first.
+    static GameObject[] Build(params (string, Type[])[] objects)
+    {
+        var all = new (string, Type[])[objects.Length + 1];
+        all[0] = ("Main Camera", new[] { typeof(Camera) });
+        objects.CopyTo(all, 1);
+        var built = Wiring.Scene(all);
+        built[0].tag = "MainCamera";
+        return built;
+    }
+
+    static void Panel(GameObject parent, string name, float x, float y, float width, float height, float pivot)
+    {
+        var rect = (RectTransform)parent.transform.Find(name);
+        rect.pivot = Vector2.one * pivot;
+        rect.sizeDelta = new Vector2(width, height);
+        rect.localPosition = new Vector3(x, y, 0);
+    }
+}
