@@ -51,12 +51,14 @@ public static class Scenes
         };
         EngineHost.RegisterScene(TangramTool, () =>
         {
-            Wiring.Extra["LoopVerticalScrollRect.cellPrefab"] = new[] { typeof(TangramLevelSelectorItem) };
             var tool = Build(
-                ("TangramLevelSelector", new[] { typeof(TangramLevelSelector) }),
-                ("!TangramLevelGenerator2", new[] { typeof(TangramLevelGenerator2), typeof(TouchManager), typeof(TangramAreaUtils) }))[2];
-            // the grid's lower-left node is (0, 0), half a unit a cell
-            Panel(tool, "cellAreaPanel", -2.5f, -2.5f, TangramAreaUtils.CELL_COUNT * 0.5f, TangramAreaUtils.CELL_COUNT * 0.5f, 0);
+                // the area utilities live on an object that is on from the start: the editor asks them in its OnEnable
+                ("TangramLevelSelector", new[] { typeof(TangramLevelSelector), typeof(TangramAreaUtils) }),
+                ("!TangramLevelGenerator2", new[] { typeof(TangramLevelGenerator2), typeof(TouchManager) }))[2];
+            // the grid's lower-left node is (0, 0), 5 units wide: half a unit a cell for the editor's first 10 cells
+            Panel(tool, "cellAreaPanel", -2.5f, -2.5f, 5, 5, 0);
+            // the scroll list is an engine-side type, whose fields the wiring leaves empty
+            TangramLevelSelector.instance.ScrollList.cellPrefab = Wiring.Prefab("cellPrefab", typeof(TangramLevelSelectorItem));
         });
         Wiring.Bind["BlocksLevelSelector.panelModify"] = "BlocksLevelModify";
         Wiring.Extra["BlocksLevelSelectorItem.grid"] = new[] { typeof(GridLayoutGroup) };
@@ -77,11 +79,12 @@ public static class Scenes
         };
         EngineHost.RegisterScene(BlocksTool, () =>
         {
-            Wiring.Extra["LoopVerticalScrollRect.cellPrefab"] = new[] { typeof(BlocksLevelSelectorItem) };
-            Build(
+            var selector = Build(
                 ("BlocksLevelGenerator", new[] { typeof(BlocksLevelGenerator) }),
                 ("BlocksLevelSelector", new[] { typeof(BlocksLevelSelector) }),
-                ("!BlocksLevelModify", new[] { typeof(BlocksLevelModify) }));
+                ("!BlocksLevelModify", new[] { typeof(BlocksLevelModify) }))[2];
+            // the scroll list is an engine-side type, whose fields the wiring leaves empty
+            selector.GetComponent<BlocksLevelSelector>().ScrollList.cellPrefab = Wiring.Prefab("cellPrefab", typeof(BlocksLevelSelectorItem));
         });
     }
 

@@ -19,7 +19,7 @@ public static class Views
         Wiring.Children["LanguageSettingView.languageItemPrefab"] = new[] { "Text:Text", "selected" };
         Wiring.Extra["ShopView.shopItemPrefab"] = new[] { typeof(ShopItem), typeof(Animator) };
         Wiring.Extra["ShopView.videoItem"] = new[] { typeof(ShopVideoADItem), typeof(VideoADButton), typeof(Animator) };
-        Wiring.Children["ShopView.videoItem"] = new[] { "video:StatuImage" };
+        Wiring.Children["ShopView.videoItem"] = new[] { "video:StatuImage,Image" };
         Wiring.Extra["SectionSelectView.sectionPrefab"] = new[] { typeof(Button), typeof(Image), typeof(Animator) };
         Wiring.Children["SectionSelectView.sectionPrefab"] = new[] { "name:Text", "progress:Text", "imgBadge:Animator", "imgBadge/Image", "mask", "lock:Image", "unlock/Text:Text", "Image_lastPlay" };
         Wiring.Children["LevelSettleMentView.btnWatchVideo"] = new[] { "btnVideo:Button" };
@@ -27,6 +27,9 @@ public static class Views
         Wiring.Extra["LevelSettleMentView.btnOk"] = new[] { typeof(Button) };
         Wiring.Extra["LevelSettleMentView.goldPanel"] = new[] { typeof(Image) };
         Wiring.Extra["StatuImage"] = new[] { typeof(Image) };
+        // the coins that fly to the counter
+        foreach (var panel in new[] { "panelLevel1", "panelLevel2", "panelLevel3" })
+            Wiring.Children["FlyPanelController." + panel] = new[] { "coin1", "coin2", "coin3" };
         Wiring.Extra["VideoADButton.videoButton"] = new[] { typeof(Image) };
         Wiring.Extra["VideoADButton.txtFreeHint"] = new[] { typeof(UnityEngine.UI.Extensions.NicerOutline) };
 

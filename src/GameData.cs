@@ -89,7 +89,7 @@ public class GameData
 
     /// <summary>
     /// The level-up coins are credited at once; the results screen counts on them being in Coin.
-    /// Games that the new level unlocks wait in UIQueueTempData for their "new game" screen.
+    /// Games that the new level unlocks are unlocked and wait in UIQueueTempData for their "new game" screen.
     /// </summary>
     void OnPlayerLevelUp(int fromLevel, int toLevel)
     {
@@ -102,7 +102,7 @@ public class GameData
         foreach (var game in GameConfig.GetGames())
         {
             int level = serverData.gameUnclock.GetUnlockGameLevel(game.GameType);
-            if (level > fromLevel && level <= toLevel && !mGameUnlockData.IsUnlock(game.GameType))
+            if (level > fromLevel && level <= toLevel && mGameUnlockData.DoUnlockGame(game.GameType, enUnlockGameType.buy))
             {
                 UIQueueTempData.UnlockGameQueue.Enqueue(game.GameType);
             }

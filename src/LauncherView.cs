@@ -66,7 +66,7 @@ public class LauncherView : MonoBehaviour
         GameObject iap = new GameObject("IAPManager");
         DontDestroyOnLoad(iap);
         iap.AddComponent<IAPManager>();
-        MonoSingleton<DialogLogic>.Instance.Initialize(MonoSingleton<DiscountLogic>.Instance, MonoSingleton<FacebookFollowLogic>.Instance);
+        MonoSingleton<DialogLogic>.Instance.Initialize(MonoSingleton<UnLockNewGameLogic>.Instance, MonoSingleton<DiscountLogic>.Instance, MonoSingleton<FacebookFollowLogic>.Instance);
         SetProgress(string.Empty, 100, 0.2f, () => PelvavikSceneManager.DelayLoadToHome(0f, true));
     }
 }

@@ -151,13 +151,13 @@ public class TangramAreaUtils : MonoBehaviour
     public Vector3 adjustPosition(Vector3 oriPos)
     {
         // Snaps a position to the center of the cell it lies in. With a cell width of 1 and start
-        // 0, x = 2.3 gives an offset of 0.3 and a result of 2.5. The % operator keeps the sign, so
-        // points left of or below the start shift the wrong way.
+        // 0, x = 2.3 gives an offset of 0.3 and a result of 2.5; x = -0.3 gives -0.5 (the offset
+        // is taken from the cell's lower edge also left of or below the start).
         Vector2 gameMainStartXYTmp = getGameMainStartXY();
         float gameAreaWidth = getGameMainWidth();
         float cellWidth = gameAreaWidth / TangramAreaUtils.CELL_COUNT;
-        float x1 = (oriPos.x - gameMainStartXYTmp.x) % cellWidth;
-        float y1 = (oriPos.y - gameMainStartXYTmp.y) % cellWidth;
+        float x1 = ((oriPos.x - gameMainStartXYTmp.x) % cellWidth + cellWidth) % cellWidth;
+        float y1 = ((oriPos.y - gameMainStartXYTmp.y) % cellWidth + cellWidth) % cellWidth;
         float x = cellWidth / 2 - x1;
         float y = cellWidth / 2 - y1;
         return new Vector3(oriPos.x + x, oriPos.y + y, oriPos.z);

@@ -159,7 +159,7 @@ namespace Pelvavik
                 EnPatchState = enPatchState;
 				PatchReason = reason;
 
-				onPatchFinished(games, games);
+				onPatchFinished(ProtobufHelper.DeserializeObject<ResponseGames>(MonoSingleton<ResourceLoader>.Instance.LoadConfigFromResource("pb_game")), games);
                 onPatchFinished = null;
             }
 
