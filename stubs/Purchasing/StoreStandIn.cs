@@ -26,7 +26,7 @@ namespace UnityEngine.Purchasing
         public void InitiatePurchase(Product product)
         {
             bool paid = PayForTests;
-            NextFrame(() =>
+            EngineHost.NextFrame(() =>
             {
                 if (!paid)
                 {
@@ -49,17 +49,6 @@ namespace UnityEngine.Purchasing
         public void RestoreTransactions(Action<bool> callback)
         {
             callback(true);
-        }
-
-        internal static void NextFrame(Action action)
-        {
-            Action once = null;
-            once = () =>
-            {
-                EngineHost.OnFrame -= once;
-                action();
-            };
-            EngineHost.OnFrame += once;
         }
 
         class Receipt : IPurchaseReceipt

@@ -9,7 +9,7 @@ namespace UnityEngine.Purchasing
         {
             Product[] products = builder.products.ConvertAll(d => new Product(d, new ProductMetadata(Price(d.id)))).ToArray();
             StoreStandIn store = new StoreStandIn(listener, new ProductCollection(products));
-            StoreStandIn.NextFrame(() => listener.OnInitialized(store, store));
+            EngineHost.NextFrame(() => listener.OnInitialized(store, store));
         }
 
         // The price is the one the id ends with ("..._4_99" is 4.99); 0.99 when it names none.

@@ -16,7 +16,7 @@ namespace UpArpuAds.Api
 
         public void loadBannerAd(string placementId)
         {
-            UpArpuSDKAPI.NextFrame(() => listener?.onAdLoad(placementId));
+            EngineHost.NextFrame(() => listener?.onAdLoad(placementId));
         }
 
         public void showBannerAd(string placementId, UpArpuRect rect)

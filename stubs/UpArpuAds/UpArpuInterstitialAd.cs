@@ -18,7 +18,7 @@ namespace UpArpuAds.Api
 
         public void loadInterstitialAd(string placementId)
         {
-            UpArpuSDKAPI.NextFrame(() =>
+            EngineHost.NextFrame(() =>
             {
                 ready.Add(placementId);
                 listener?.onInterstitialAdLoad(placementId);
@@ -35,7 +35,7 @@ namespace UpArpuAds.Api
             ready.Remove(placementId);
             Debug.Log("[ads] interstitial shown: " + placementId);
             listener?.onInterstitialAdShow(placementId);
-            UpArpuSDKAPI.NextFrame(() => listener?.onInterstitialAdClose(placementId));
+            EngineHost.NextFrame(() => listener?.onInterstitialAdClose(placementId));
         }
     }
 }

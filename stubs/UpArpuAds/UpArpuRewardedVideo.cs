@@ -18,7 +18,7 @@ namespace UpArpuAds.Api
 
         public void loadVideoAd(string placementId)
         {
-            UpArpuSDKAPI.NextFrame(() =>
+            EngineHost.NextFrame(() =>
             {
                 ready.Add(placementId);
                 listener?.onRewardedVideoAdLoaded(placementId);
@@ -35,7 +35,7 @@ namespace UpArpuAds.Api
             ready.Remove(placementId);
             Debug.Log("[ads] rewarded video shown: " + placementId);
             listener?.onRewardedVideoAdPlayStart(placementId);
-            UpArpuSDKAPI.NextFrame(() =>
+            EngineHost.NextFrame(() =>
             {
                 listener?.onRewardedVideoAdPlayEnd(placementId);
                 listener?.onRewardedVideoAdPlayClosed(placementId, true);

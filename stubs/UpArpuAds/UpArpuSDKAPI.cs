@@ -10,17 +10,5 @@ namespace UpArpuAds.Api
         {
             Debug.Log("[ads] SDK started for app " + appId);
         }
-
-        // Runs the action on the next frame, as the SDK's answers come back later.
-        internal static void NextFrame(Action action)
-        {
-            Action once = null;
-            once = () =>
-            {
-                EngineHost.OnFrame -= once;
-                action();
-            };
-            EngineHost.OnFrame += once;
-        }
     }
 }

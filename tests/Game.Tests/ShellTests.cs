@@ -149,6 +149,25 @@ public class ShellTests : IDisposable
     }
 
     [Fact]
+    public void AGameTheNewLevelReachesIsUnlockedAnnouncedAtHomeAndPlays()
+    {
+        Saved.LockGame("BLOCKS");
+        Saved.Progress(GameType.BLOCKS, 1, 0);
+        MonoSingleton<ServerConfig>.Instance.ServerData.gameUnclock.games.Find(g => g.type == "BLOCKS").level = GameData.GetPlayerData().Level + 1;
+        (LevelManager.gameType, LevelManager.currentSection, LevelManager.currentLevel) = (GameType.TANGRAM, 1, 0);
+        Saved.ExpShortOfALevel(0);
+        Assert.True(GameData.GetGameUnLockData().IsUnlock("BLOCKS"));
+        PelvavikSceneManager.DelayLoadToHome(0, true);
+        Host.Frames(30);
+        Assert.Equal("UnLockNewGame", GameRun.Top());
+        Host.Call("UnLockNewGameView.OnBtnPlayGameClicked", new string[0]);
+        Host.Frames(60);
+        // an unlocked game, not a trial: its newbie level opens
+        Assert.False(GameData.GetTempGameUnlockData().IsUnlock("BLOCKS"));
+        Assert.Equal("Blocks", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void AVideoGivesALockedGameATrialAndStartsIt()
     {
         Saved.LockGame("BLOCKS");

@@ -8,7 +8,6 @@ namespace UnityEngine
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public Rect rect = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture;
-        public float orthographicSize = 6.4f;
 
         // The first enabled camera tagged MainCamera, else the first enabled camera.
         public static Camera main

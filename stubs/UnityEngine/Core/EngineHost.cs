@@ -42,6 +42,18 @@ namespace UnityEngine
             target.SendMessage(message, SendMessageOptions.DontRequireReceiver);
         }
 
+        // For the SDK stand-ins: runs the action on the next frame, as their answers come back later.
+        internal static void NextFrame(Action action)
+        {
+            Action once = null;
+            once = () =>
+            {
+                OnFrame -= once;
+                action();
+            };
+            OnFrame += once;
+        }
+
         // What the device tells every live component, e.g. ("OnApplicationPause", true) when the app goes to the background.
         public static void SendToAll(string message, object value)
         {
@@ -304,16 +316,6 @@ namespace UnityEngine
             invokes.Add(new Inv { owner = owner, name = name, at = Time.clock + time });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string name)
-        {
-            invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return invokes.Any(i => i.owner == (object)owner && (name == null || i.name == name));
-        }
-
         static void RunInvokes()
         {
             foreach (var i in invokes.Where(i => i.at <= Time.clock + 1e-6).OrderBy(i => i.at).ToArray())
@@ -345,7 +347,6 @@ namespace UnityEngine
             if (!scenes.TryGetValue(name, out build)) Debug.LogWarning("Scene '" + name + "' has no builder registered");
             SceneManager.SetActive(name);
             build?.Invoke();
-            SceneManager.RaiseLoaded();
         }
     }
 }

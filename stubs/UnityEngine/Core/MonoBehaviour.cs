@@ -18,10 +18,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { EngineHost.StopRoutines(this, null); }
 
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
-        public void CancelInvoke() { EngineHost.CancelInvokes(this, null); }
-        public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName); }
-        public bool IsInvoking() { return EngineHost.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 
     }
 }

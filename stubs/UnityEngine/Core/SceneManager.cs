@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
 
     public struct Scene
     {
@@ -15,13 +14,11 @@ namespace UnityEngine.SceneManagement
     {
         static Scene active;
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() { return active; }
         public static void LoadScene(string sceneName) { EngineHost.LoadScene(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return EngineHost.LoadSceneAsync(sceneName); }
 
         internal static void SetActive(string name) { active = new Scene { name = name }; }
-        internal static void RaiseLoaded() { sceneLoaded?.Invoke(active, LoadSceneMode.Single); }
     }
 }
