@@ -55,9 +55,11 @@ public class GameView : BaseView
     public void OnBtnHintClicked()
     {
         int coin = HintCoin();
-        // Without enough coins the shop opens and no hint is given.
+        // Without enough coins the shop opens and no hint is given; the player now counts as told
+        // that he lacks coins (the discount offer is for him).
         if (GameData.GetPlayerData().Coin < coin)
         {
+            GameData.IsCoinTipUser = true;
             ContextManager.Instance.Push(new ShopContext(IAPFrom.other));
             return;
         }

@@ -258,7 +258,7 @@ public class ShellTests : IDisposable
 // settings, the ad switches, the purchase and video prefs, and the paying store.
 public sealed class Saved : IDisposable
 {
-    static readonly string[] keys = { "PUZZLEBOX_RECHARGE_USER", "PUZZLEBOX_VIDEO_DAY", "PUZZLEBOX_VIDEO_COUNT" };
+    static readonly string[] keys = { "PUZZLEBOX_RECHARGE_USER", "PUZZLEBOX_VIDEO_DAY", "PUZZLEBOX_VIDEO_COUNT", "PUZZLEBOX_COINTIP_USER", "PUZZLEBOX_LAST_DISCOUNTVIEW_SHOWTIME" };
     static readonly JsonSerializerSettings replace = new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace };
     readonly string player = JsonConvert.SerializeObject(GameData.GetPlayerData());
     readonly PlayerExpValueChangee[] expQueue = UIQueueTempData.PlayerExpQueue.ToArray();

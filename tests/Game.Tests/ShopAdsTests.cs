@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Pelvavik;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -44,6 +45,29 @@ public class ShopAdsTests : IDisposable
         Assert.Equal(240, GameData.GetPlayerData().Coin);
         Assert.True(GameData.IsRechargeUser);
         Assert.False(GameData.HasBoughtNoAd());
+    }
+
+    [Fact]
+    public void APlayerShortOfCoinsForAHintIsOfferedTheDiscountAfterAQuarterHourOnline()
+    {
+        var online = typeof(GameData).GetField("mOnlineSaved", BindingFlags.Instance | BindingFlags.NonPublic);
+        object before = online.GetValue(GameData.Instance);
+        try
+        {
+            Saved.Progress(GameType.TANGRAM, 1, 2);
+            LevelManager.playGame(GameType.TANGRAM, 1, 1);
+            Host.Frames(30);
+            Host.Call("GameView.OnBtnHintClicked", new string[0]);
+            Assert.Equal("Shop", GameRun.Top());
+            online.SetValue(GameData.Instance, LocalGlobalSetting.DISCOUNT_INTERVAL_TIME);
+            LevelManager.playGame(GameType.TANGRAM, 1, 2);
+            Host.Frames(30);
+            Assert.Equal("Discount", GameRun.Top());
+        }
+        finally
+        {
+            online.SetValue(GameData.Instance, before);
+        }
     }
 
     [Fact]
