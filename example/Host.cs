@@ -14,32 +14,8 @@ public static class Host
     public static void Start()
     {
         Scenes.Register();
-        // the section list's standard toggle carries the name it has in the scene
-        Wiring.Hooks["SectionSelectView"] = c => c.transform.Find("toggleNormal").name = "ToggleStandard";
         Views.Register();
-        // the results screen's share card, with the parts ShareManager finds by path
-        var card = EngineHost.CreatePrefab("FacebookShareView");
-        Part(card, "Camera", typeof(Camera));
-        Part(card, "Canvas/Image/txtGameName", typeof(Text));
-        Part(card, "Canvas/Image/txtDiff", typeof(Text));
-        EngineHost.RegisterPrefab("View/FacebookShareView", card);
         Wiring.Scene(("FirstScene", new[] { typeof(FirstScene) }));
-    }
-
-    static void Part(GameObject root, string path, Type component)
-    {
-        Transform t = root.transform;
-        foreach (var name in path.Split('/'))
-        {
-            var next = t.Find(name);
-            if (next == null)
-            {
-                next = new GameObject(name).transform;
-                next.SetParent(t, false);
-            }
-            t = next;
-        }
-        t.gameObject.AddComponent(component);
     }
 
     public static void Frames(int n)

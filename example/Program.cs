@@ -33,7 +33,7 @@ public static class Program
             }
             catch (Exception ex)
             {
-                Console.WriteLine("error: " + (ex.InnerException ?? ex));
+                Console.WriteLine("error: " + (ex.InnerException ?? ex).Message);
             }
         }
         server?.Dispose();

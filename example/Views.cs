@@ -33,6 +33,14 @@ public static class Views
         Wiring.Extra["VideoADButton.videoButton"] = new[] { typeof(Image) };
         Wiring.Extra["VideoADButton.txtFreeHint"] = new[] { typeof(UnityEngine.UI.Extensions.NicerOutline) };
 
+        // the section list's standard toggle carries the name it has in the scene
+        Wiring.Hooks["SectionSelectView"] = c => c.transform.Find("toggleNormal").name = "ToggleStandard";
+        // the results screen's share card, with the parts ShareManager finds by path
+        var card = EngineHost.CreatePrefab("FacebookShareView");
+        foreach (var part in new[] { "Camera:Camera", "Canvas/Image/txtGameName:Text", "Canvas/Image/txtDiff:Text" })
+            Wiring.Child(card, part);
+        EngineHost.RegisterPrefab("View/FacebookShareView", card);
+
         foreach (UIType type in Enum.GetValues(typeof(UIType)))
         {
             Register("View/" + type, Host.FindType(type.ToString()));

@@ -76,7 +76,7 @@ public static class Wiring
     }
 
     // "a/b:Text,Image" makes the child a/b carrying those components.
-    static GameObject Child(GameObject parent, string path)
+    public static GameObject Child(GameObject parent, string path)
     {
         var spec = path.Split(':');
         path = spec[0];
