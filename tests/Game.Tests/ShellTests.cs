@@ -201,6 +201,22 @@ public class ShellTests : IDisposable
     }
 
     [Fact]
+    public void ClosingTheLoadingScreenStopsWaitingForTheTrialVideo()
+    {
+        Saved.LockGame("BLOCKS");
+        Tap(GameRun.View<HomeView>().content, "BLOCKS");
+        AdsManager.Instance.showRewardVideo("elsewhere"); // the next video is still loading
+        Host.Frames(2);
+        GameRun.View<UnLockGameView>().OnBtnWatchVideoClicked();
+        Host.Frames(2);
+        GameRun.View<VideoLoadingView>().OnClose();
+        Host.Frames(150);
+        // no video later, no trial, the pop-up still open
+        Assert.Equal("UnLockGame", GameRun.Top());
+        Assert.False(GameData.GetTempGameUnlockData().IsUnlock("BLOCKS"));
+    }
+
+    [Fact]
     public void TheContextStackPausesResumesAndPopsAnyTypeItHolds()
     {
         var home = GameRun.View<HomeView>();
