@@ -118,6 +118,23 @@ public class ShopAdsTests : IDisposable
     }
 
     [Fact]
+    public void TheGamePagesVideoGivesAFreeHint()
+    {
+        Saved.VideosLeft(2);
+        Saved.Progress(GameType.TANGRAM, 1, 2);
+        LevelManager.playGame(GameType.TANGRAM, 1, 1);
+        Host.Frames(30);
+        UnityEngine.Object.FindObjectsOfType<VideoADButton>().Single().OnWatchVideoClick();
+        Host.Frames(10);
+        Assert.Equal("FreeHint", GameRun.Top());
+        Host.Call("FreeHintView.OnBtnUseClicked", new string[0]);
+        // a piece is in place, no coin spent, one video fewer today
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<PieceController>(), p => p.transform.position == p.getCorrectPos());
+        Assert.Equal(0, GameData.GetPlayerData().Coin);
+        Assert.Equal(1, GameData.GetVideoADCountForToday());
+    }
+
+    [Fact]
     public void LeavingTheShopWithoutBuyingOffersAVideoForCoins()
     {
         Saved.VideosLeft(2);
