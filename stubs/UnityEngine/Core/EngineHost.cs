@@ -60,16 +60,6 @@ namespace UnityEngine
             foreach (var g in LiveObjects().ToArray()) if (!g.destroyed) g.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
         }
 
-        public static void Reset()
-        {
-            foreach (var g in LiveObjects()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
-            routines.Clear();
-            invokes.Clear();
-            destroys.Clear();
-            loads.Clear();
-            PlayerPrefs.Load();
-        }
-
         public static void Step(int frames = 1)
         {
             for (int f = 0; f < frames; f++)

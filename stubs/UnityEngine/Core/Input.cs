@@ -5,25 +5,22 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3];
+        static readonly bool[] held = new bool[3], up = new bool[3];
 
         public static Vector3 mousePosition { get; set; }
 
-        public static bool GetMouseButton(int button) { return held[button]; }
-        public static bool GetMouseButtonDown(int button) { return down[button]; }
         public static bool GetMouseButtonUp(int button) { return up[button]; }
 
-        // Presses or releases a button; Down/Up hold until the end of the next frame.
+        // Presses or releases a button; Up holds until the end of the next frame.
         internal static void SetButton(int button, bool pressed)
         {
-            if (pressed && !held[button]) down[button] = true;
             if (!pressed && held[button]) up[button] = true;
             held[button] = pressed;
         }
 
         internal static void EndFrame()
         {
-            for (int i = 0; i < 3; i++) down[i] = up[i] = false;
+            for (int i = 0; i < 3; i++) up[i] = false;
         }
     }
 }

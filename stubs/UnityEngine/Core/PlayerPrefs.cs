@@ -14,7 +14,7 @@ namespace UnityEngine
 
         static Dictionary<string, object> Values { get { if (values == null) Load(); return values; } }
 
-        internal static void Load()
+        static void Load()
         {
             values = new Dictionary<string, object>();
             if (!File.Exists(FilePath)) return;

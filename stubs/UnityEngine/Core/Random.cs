@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random(12345);
 
-        public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int minInclusive, int maxExclusive) { return maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive); }
         public static float Range(float minInclusive, float maxInclusive) { return minInclusive + (float)rng.NextDouble() * (maxInclusive - minInclusive); }
     }

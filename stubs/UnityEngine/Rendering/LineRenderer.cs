@@ -21,6 +21,5 @@ namespace UnityEngine
         {
             System.Array.Copy(positions, m_Positions, Mathf.Min(positions.Length, m_Positions.Length));
         }
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
     }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 
         public Color color = Color.white;
         public Texture mainTexture;
-        public int renderQueue = 2000;
 
         public Material(Shader shader) { }
 
@@ -16,7 +15,6 @@ namespace UnityEngine
             name = source.name;
             color = source.color;
             mainTexture = source.mainTexture;
-            renderQueue = source.renderQueue;
         }
 
     }
