@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Pelvavik;
@@ -6,12 +5,9 @@ using Pelvavik;
 /// <summary>
 /// Home: the modes with their progress, and the settings and shop buttons.
 /// </summary>
-public class HomeView : AnimateView
+public class HomeView : ItemListView
 {
-    public Transform content;
     public GameObject gameItemPrefab;
-
-    List<GameObject> caches = new List<GameObject>();
 
     public override void OnEnter(BaseContext context)
     {
@@ -19,11 +15,7 @@ public class HomeView : AnimateView
         Clear();
         foreach (var info in GameConfig.GetGames())
         {
-            var go = GameObject.Instantiate(gameItemPrefab);
-            caches.Add(go);
-            go.name = info.GameType;
-            go.transform.SetParent(content);
-            go.transform.localScale = Vector3.one;
+            var go = AddItem(gameItemPrefab, info.GameType);
             // Set before the item's Start, which reads it.
             go.GetComponent<GameProgressInfo>().gameType = info.EGameType;
             string gameName = info.GameType;
@@ -34,21 +26,6 @@ public class HomeView : AnimateView
         }
         base.OnEnter(context);
         MonoSingleton<DialogLogic>.Instance.DisplayDialog();
-    }
-
-    protected override void OnExitAnimateEnd(BaseContext context)
-    {
-        Clear();
-        SetActive(false);
-    }
-
-    void Clear()
-    {
-        foreach (var item in caches)
-        {
-            GameObject.Destroy(item);
-        }
-        caches.Clear();
     }
 
     /// <summary>

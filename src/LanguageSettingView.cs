@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Pelvavik;
@@ -6,12 +5,9 @@ using Pelvavik;
 /// <summary>
 /// The languages by their own names; the current one is marked and choosing one switches to it.
 /// </summary>
-public class LanguageSettingView : AnimateView
+public class LanguageSettingView : ItemListView
 {
-    public Transform content;
     public GameObject languageItemPrefab;
-
-    List<GameObject> caches = new List<GameObject>();
 
     public override void OnEnter(BaseContext context)
     {
@@ -20,11 +16,7 @@ public class LanguageSettingView : AnimateView
         var manager = MonoSingleton<LanguagesManager>.Instance;
         foreach (enLanguage language in System.Enum.GetValues(typeof(enLanguage)))
         {
-            var go = GameObject.Instantiate(languageItemPrefab);
-            caches.Add(go);
-            go.name = language.ToString();
-            go.transform.SetParent(content);
-            go.transform.localScale = Vector3.one;
+            var go = AddItem(languageItemPrefab, language.ToString());
             go.transform.Find("Text").GetComponent<Text>().text = Localization.GetLoacalDisplayName(language);
             go.transform.Find("selected").gameObject.SetActive(manager.GetLanguageType(manager.LanguageType) == language);
             string name = go.name;
@@ -34,21 +26,6 @@ public class LanguageSettingView : AnimateView
             });
         }
         base.OnEnter(context);
-    }
-
-    protected override void OnExitAnimateEnd(BaseContext context)
-    {
-        Clear();
-        SetActive(false);
-    }
-
-    void Clear()
-    {
-        foreach (var item in caches)
-        {
-            GameObject.Destroy(item);
-        }
-        caches.Clear();
     }
 
     public void OnLanguageClicked(string language)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Pelvavik;
@@ -6,13 +5,10 @@ using Pelvavik;
 /// <summary>
 /// The levels of the current section: done, the next one, and those not yet open.
 /// </summary>
-public class LevelSelectView : AnimateView
+public class LevelSelectView : ItemListView
 {
     public Text title;
-    public Transform content;
     public GameObject levelItemPrefab;
-
-    List<GameObject> caches = new List<GameObject>();
 
     public override void OnEnter(BaseContext context)
     {
@@ -23,11 +19,7 @@ public class LevelSelectView : AnimateView
         int progress = LevelManager.getProgress(section.Id);
         for (int i = 0; i < section.Count; i++)
         {
-            var go = GameObject.Instantiate(levelItemPrefab);
-            caches.Add(go);
-            go.name = (i + 1).ToString();
-            go.transform.SetParent(content);
-            go.transform.localScale = Vector3.one;
+            var go = AddItem(levelItemPrefab, (i + 1).ToString());
             go.transform.Find("Text").GetComponent<Text>().text = (i + 1).ToString();
             go.transform.Find("done").gameObject.SetActive(i < progress);
             go.transform.Find("lock").gameObject.SetActive(i > progress);
@@ -38,21 +30,6 @@ public class LevelSelectView : AnimateView
             });
         }
         base.OnEnter(context);
-    }
-
-    protected override void OnExitAnimateEnd(BaseContext context)
-    {
-        Clear();
-        SetActive(false);
-    }
-
-    void Clear()
-    {
-        foreach (var item in caches)
-        {
-            GameObject.Destroy(item);
-        }
-        caches.Clear();
     }
 
     /// <summary>

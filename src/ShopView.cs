@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Pelvavik;
 
@@ -6,18 +5,15 @@ using Pelvavik;
 /// The shop: one row per product and the video row. Closing it without a purchase or video tap
 /// offers coins for a video.
 /// </summary>
-public class ShopView : AnimateView
+public class ShopView : ItemListView
 {
     /// <summary>
     /// Set when the player starts a purchase or a video in the shop.
     /// </summary>
     public static bool hasUserAction = false;
 
-    public Transform content;
     public GameObject shopItemPrefab;
     public ShopVideoADItem videoItem;
-
-    List<GameObject> caches = new List<GameObject>();
 
     public override void OnEnter(BaseContext context)
     {
@@ -32,10 +28,7 @@ public class ShopView : AnimateView
             {
                 continue;
             }
-            var go = GameObject.Instantiate(shopItemPrefab);
-            caches.Add(go);
-            go.transform.SetParent(content);
-            go.transform.localScale = Vector3.one;
+            var go = AddItem(shopItemPrefab, iAPItem.id);
             ShopItem item = go.GetComponent<ShopItem>();
             item.iAPFrom = iAPFrom;
             item.BindProduct(iAPItem);
@@ -54,21 +47,6 @@ public class ShopView : AnimateView
     {
         Singleton<HUIEventManager>.Instance.RemoveUIEventListener(enUIEventID.UI_Close_Shop, OnCloseShop);
         base.OnExit(context);
-    }
-
-    protected override void OnExitAnimateEnd(BaseContext context)
-    {
-        Clear();
-        SetActive(false);
-    }
-
-    void Clear()
-    {
-        foreach (var item in caches)
-        {
-            GameObject.Destroy(item);
-        }
-        caches.Clear();
     }
 
     void OnCloseShop(HUIEvent hUIEvent)

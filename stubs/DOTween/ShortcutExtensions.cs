@@ -66,14 +66,20 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Material target, float endValue, float duration)
         {
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        // The alpha of a colour, from its value when the tween starts (Material, and UI graphics).
+        internal static Tweener Fade(Object target, System.Func<Color> get, System.Action<Color> set, float endValue, float duration)
+        {
             return new Tweener(target, duration, () =>
             {
-                float from = target.color.a;
+                float from = get().a;
                 return p =>
                 {
-                    Color c = target.color;
+                    Color c = get();
                     c.a = from + (endValue - from) * p;
-                    target.color = c;
+                    set(c);
                 };
             });
         }

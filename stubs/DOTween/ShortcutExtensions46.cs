@@ -8,16 +8,7 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.color.a;
-                return p =>
-                {
-                    Color c = target.color;
-                    c.a = from + (endValue - from) * p;
-                    target.color = c;
-                };
-            });
+            return ShortcutExtensions.Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
     }
 }
