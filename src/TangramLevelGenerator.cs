@@ -85,14 +85,8 @@ public static class TangramLevelGenerator
             return false;
         }
 
-        float minX = points[0].x, maxX = minX, minY = points[0].y, maxY = minY;
-        for (int i = 1; i < points.Count; i++)
-        {
-            minX = Mathf.Min(minX, points[i].x);
-            maxX = Mathf.Max(maxX, points[i].x);
-            minY = Mathf.Min(minY, points[i].y);
-            maxY = Mathf.Max(maxY, points[i].y);
-        }
+        float minX, maxX, minY, maxY;
+        getBounds(points, out minX, out maxX, out minY, out maxY);
 
         int cx = (int)((minX + maxX) / 2), cy = (int)((minY + maxY) / 2);
 
@@ -107,20 +101,27 @@ public static class TangramLevelGenerator
         return true;
     }
 
+    static void getBounds(List<Vector3> points, out float minX, out float maxX, out float minY, out float maxY)
+    {
+        minX = maxX = points[0].x;
+        minY = maxY = points[0].y;
+        for (int i = 1; i < points.Count; i++)
+        {
+            minX = Mathf.Min(minX, points[i].x);
+            maxX = Mathf.Max(maxX, points[i].x);
+            minY = Mathf.Min(minY, points[i].y);
+            maxY = Mathf.Max(maxY, points[i].y);
+        }
+    }
+
     /// <summary>
     /// Sets the piece's bounding rectangle (in its own units) and its width and height in cells.
     /// </summary>
     public static void setPieceOutRectangle(TangramPieceData pieceData)
     {
         List<Vector3> vertexs = pieceData.getVertexs();
-        float minX = vertexs[0].x, maxX = minX, minY = vertexs[0].y, maxY = minY;
-        for (int i = 1; i < vertexs.Count; i++)
-        {
-            minX = Mathf.Min(minX, vertexs[i].x);
-            maxX = Mathf.Max(maxX, vertexs[i].x);
-            minY = Mathf.Min(minY, vertexs[i].y);
-            maxY = Mathf.Max(maxY, vertexs[i].y);
-        }
+        float minX, maxX, minY, maxY;
+        getBounds(vertexs, out minX, out maxX, out minY, out maxY);
 
         List<Vector3> rectangle = new List<Vector3>
         {
