@@ -36,6 +36,14 @@ public static class Host
             case "drag":
                 Drag(parts[1], Float(parts[2]), Float(parts[3]));
                 return "dropped " + parts[1];
+            case "click":
+                Click(parts[1], parts.Length > 2 ? int.Parse(parts[2]) : 0);
+                return "clicked " + parts[1];
+            case "tap":
+                return Tap(parts[1], parts.Length > 2 ? int.Parse(parts[2]) : 0);
+            case "type":
+                Find(parts[1], 0).GetComponent<Text>().text = string.Join(" ", parts.Skip(2));
+                return "typed " + parts[1];
             case "scene":
                 SceneManager.LoadScene(parts[1]);
                 Frames(5);
@@ -43,7 +51,7 @@ public static class Host
             case "show":
                 return Show();
         }
-        return "commands: frames N | call Type.Method args | drag Object x y | scene Name | show | quit";
+        return "commands: frames N | call Type.Method args | drag Object x y | click Object [button] | tap Object [index] | type Field text | scene Name | show | quit";
     }
 
     static float Float(string s)
@@ -106,6 +114,42 @@ public static class Host
         Frames(30);
     }
 
+    // Press and release a mouse button (0 left, 1 right) on the object.
+    public static void Click(string objectName, int button)
+    {
+        var go = GameObject.Find(objectName) ?? throw new ArgumentException("no object " + objectName);
+        Vector3 at = Camera.main.WorldToScreenPoint(go.transform.position);
+        EngineHost.SendMouse(go, "OnMouseDown", at, button);
+        Frames(1);
+        EngineHost.SendMouse(go, "OnMouseUp", at, button);
+        Frames(10);
+    }
+
+    // Presses the object as a finger would: a Button's onClick, a Toggle switched on.
+    public static string Tap(string path, int index)
+    {
+        var go = Find(path, index);
+        var control = go.GetComponent<Selectable>() ?? throw new ArgumentException("no button or toggle on " + path);
+        if (control is Toggle toggle) toggle.isOn = true;
+        else (control as Button)?.onClick.Invoke();
+        Frames(30);
+        return "tapped " + go.name;
+    }
+
+    // The index-th active object (in the order made) with that name, or that path of names ending in it.
+    static GameObject Find(string path, int index)
+    {
+        var names = path.Split('/');
+        var found = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g =>
+        {
+            var t = g.transform;
+            for (int i = names.Length - 1; i >= 0; i--, t = t.parent)
+                if (t == null || t.name != names[i]) return false;
+            return true;
+        }).ToArray();
+        return index < found.Length ? found[index] : throw new ArgumentException("no object " + path + " " + index);
+    }
+
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -113,7 +157,7 @@ public static class Host
         sb.AppendLine("views: " + string.Join(" > ", ViewStack()));
         foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
-            if (!string.IsNullOrEmpty(text.text)) sb.AppendLine("  " + text.transform.parent?.name + "/" + text.name + ": " + text.text);
+            if (text.isActiveAndEnabled && !string.IsNullOrEmpty(text.text)) sb.AppendLine("  " + text.transform.parent?.name + "/" + text.name + ": " + text.text);
         }
         // the pieces a player can drag, where they are and where they fit
         foreach (var piece in UnityEngine.Object.FindObjectsOfType<PieceController>())

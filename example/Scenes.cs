@@ -66,7 +66,7 @@ public static class Scenes
         Wiring.Extra["BlocksLevelModify.pieceColors"] = new[] { typeof(ToggleGroup) };
         Wiring.Extra["BlocksLevelModify.grid"] = new[] { typeof(GridLayoutGroup) };
         Wiring.Extra["BlocksLevelModify.colorPrefab"] = new[] { typeof(BlocksLevelModifyColorItem) };
-        Wiring.Extra["BlocksLevelModify.cellPrefab"] = new[] { typeof(BlocksLevelModifyCellStatusItem) };
+        Wiring.Extra["BlocksLevelModify.cellPrefab"] = new[] { typeof(BlocksLevelModifyCellStatusItem), typeof(Button) };
         Wiring.Hooks["BlocksLevelSelectorItem"] = c =>
         {
             var item = (BlocksLevelSelectorItem)c;
@@ -77,6 +77,7 @@ public static class Scenes
             var item = (BlocksLevelModifyColorItem)c;
             item.toggle.onValueChanged.AddListener(item.onChecked);
         };
+        Wiring.Hooks["BlocksLevelModifyCellStatusItem"] = c => c.GetComponent<Button>().onClick.AddListener(((BlocksLevelModifyCellStatusItem)c).onClicked);
         EngineHost.RegisterScene(BlocksTool, () =>
         {
             var selector = Build(

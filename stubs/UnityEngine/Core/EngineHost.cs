@@ -35,11 +35,12 @@ namespace UnityEngine
             return g;
         }
 
-        public static void SendMouse(GameObject target, string message, Vector3 screenPos)
+        // The mouse messages go with the left button only, as in the engine.
+        public static void SendMouse(GameObject target, string message, Vector3 screenPos, int button = 0)
         {
             Input.mousePosition = screenPos;
-            Input.SetButton(0, message != "OnMouseUp");
-            target.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+            Input.SetButton(button, message != "OnMouseUp");
+            if (button == 0) target.SendMessage(message, SendMessageOptions.DontRequireReceiver);
         }
 
         // For the SDK stand-ins: runs the action on the next frame, as their answers come back later.
