@@ -111,6 +111,7 @@ public static class Host
         var sb = new StringBuilder();
         sb.AppendLine("scene: " + SceneManager.GetActiveScene().name);
         sb.AppendLine("views: " + string.Join(" > ", ViewStack()));
+        sb.AppendLine("camera: " + Camera.main.backgroundColor);
         foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
             if (!string.IsNullOrEmpty(text.text)) sb.AppendLine("  " + text.transform.parent?.name + "/" + text.name + ": " + text.text);

@@ -16,6 +16,7 @@ public static class Scenes
         Wiring.Extra["BlocksPieceController.cellPrefab"] = new[] { typeof(MeshRenderer), typeof(BlocksCellController) };
         Wiring.Extra["BlocksBackgroundManager.cellPrefab"] = new[] { typeof(MeshRenderer), typeof(BlocksCellController) };
         Wiring.Extra["BlocksLevelLoader.edgePrefab"] = new[] { typeof(LineRenderer) };
+        Wiring.Hooks["SkinCameraColor"] = c => ((SkinCameraColor)c).colorKey = "BIG_BG";
         EngineHost.RegisterScene(LocalGlobalSetting.SCENE_LOADING, () => Build(("Launcher", new[] { typeof(LauncherView) })));
         EngineHost.RegisterScene(LocalGlobalSetting.SCENE_HOME, () => Build(("Home", new[] { typeof(HomeController) })));
         EngineHost.RegisterScene(TangramLevelManager.SCENE_NAME, () =>
@@ -88,11 +89,11 @@ public static class Scenes
         });
     }
 
-    // Every scene has its main camera first.
+    // Every scene has its main camera first, coloured by the day or night skin.
     static GameObject[] Build(params (string, Type[])[] objects)
     {
         var all = new (string, Type[])[objects.Length + 1];
-        all[0] = ("Main Camera", new[] { typeof(Camera) });
+        all[0] = ("Main Camera", new[] { typeof(Camera), typeof(SkinCameraColor) });
         objects.CopyTo(all, 1);
         var built = Wiring.Scene(all);
         built[0].tag = "MainCamera";

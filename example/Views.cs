@@ -21,7 +21,7 @@ public static class Views
         Wiring.Extra["ShopView.videoItem"] = new[] { typeof(ShopVideoADItem), typeof(VideoADButton), typeof(Animator) };
         Wiring.Children["ShopView.videoItem"] = new[] { "video:StatuImage,Image" };
         Wiring.Extra["SectionSelectView.sectionPrefab"] = new[] { typeof(Button), typeof(Image), typeof(Animator) };
-        Wiring.Children["SectionSelectView.sectionPrefab"] = new[] { "name:Text", "progress:Text", "imgBadge:Animator", "imgBadge/Image", "mask", "lock:Image", "unlock/Text:Text", "Image_lastPlay" };
+        Wiring.Children["SectionSelectView.sectionPrefab"] = new[] { "name:Text", "progress:Text", "imgBadge:Animator", "imgBadge/Image", "mask", "!lock:Image", "unlock/Text:Text", "Image_lastPlay" };
         Wiring.Children["LevelSettleMentView.btnWatchVideo"] = new[] { "btnVideo:Button" };
         Wiring.Extra["LevelSettleMentView.btnNoThanks"] = new[] { typeof(Button) };
         Wiring.Extra["LevelSettleMentView.btnOk"] = new[] { typeof(Button) };
@@ -33,8 +33,19 @@ public static class Views
         Wiring.Extra["VideoADButton.videoButton"] = new[] { typeof(Image) };
         Wiring.Extra["VideoADButton.txtFreeHint"] = new[] { typeof(UnityEngine.UI.Extensions.NicerOutline) };
 
-        // the section list's standard toggle carries the name it has in the scene
-        Wiring.Hooks["SectionSelectView"] = c => c.transform.Find("toggleNormal").name = "ToggleStandard";
+        // the section list's toggle bar: both toggles in its group, wired to the view's handler, the
+        // standard one carrying the name it has in the scene
+        Wiring.Hooks["SectionSelectView"] = c =>
+        {
+            var group = c.transform.Find("toggleGroup");
+            foreach (var toggle in new[] { "toggleNormal", "toggleExtend" }.Select(n => c.transform.Find(n).GetComponent<Toggle>()))
+            {
+                toggle.transform.SetParent(group, false);
+                toggle.group = group.GetComponent<ToggleGroup>();
+                toggle.onValueChanged.AddListener(((SectionSelectView)c).onToggleValueChanged);
+            }
+            group.Find("toggleNormal").name = "ToggleStandard";
+        };
         // the results screen's share card, with the parts ShareManager finds by path
         var card = EngineHost.CreatePrefab("FacebookShareView");
         foreach (var part in new[] { "Camera:Camera", "Canvas/Image/txtGameName:Text", "Canvas/Image/txtDiff:Text" })

@@ -75,13 +75,14 @@ public static class Wiring
         }
     }
 
-    // "a/b:Text,Image" makes the child a/b carrying those components.
+    // "a/b:Text,Image" makes the child a/b carrying those components; "!a" makes it off, as the
+    // parts that code only ever switches on are built.
     public static GameObject Child(GameObject parent, string path)
     {
         var spec = path.Split(':');
         path = spec[0];
         Transform t = parent.transform;
-        foreach (var part in path.Split('/'))
+        foreach (var part in path.TrimStart('!').Split('/'))
         {
             var found = t.Find(part);
             if (found == null)
@@ -92,6 +93,7 @@ public static class Wiring
             }
             t = found;
         }
+        if (path.StartsWith("!")) t.gameObject.SetActive(false);
         if (spec.Length > 1)
             foreach (var typeName in spec[1].Split(','))
                 t.gameObject.AddComponent(Host.FindType(typeName));
