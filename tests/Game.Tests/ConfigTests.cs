@@ -154,6 +154,6 @@ public class ConfigTests
         old.games[0].Names = new Dictionary<string, string> { { "en", "Tangram" } };
         File.WriteAllBytes(Path.Combine(data, "Data", "pb_game.data"), ProtobufHelper.SerializeObject(old));
         string output = GameRun.Program(data, true, "show");
-        Assert.Contains("TANGRAM/levelProgressDes: 0/6", output);
+        Assert.Contains("TANGRAM/levelProgressDes: 0/9", output);
     }
 }

@@ -64,11 +64,11 @@ public class LevelManagerTests
         Assert.Equal("Game", GameRun.Top());
 
         // The game's last level leads Home and plays nothing more.
-        (LevelManager.currentSection, LevelManager.currentLevel, called) = (3, 2, false);
+        (LevelManager.currentSection, LevelManager.currentLevel, called) = (4, 2, false);
         LevelManager.playNextLevel(() => called = true);
         Host.Frames(30);
         Assert.False(called);
         Assert.Equal(LocalGlobalSetting.SCENE_HOME, SceneManager.GetActiveScene().name);
-        Assert.Equal((3, 2), (LevelManager.currentSection, LevelManager.currentLevel));
+        Assert.Equal((4, 2), (LevelManager.currentSection, LevelManager.currentLevel));
     }
 }

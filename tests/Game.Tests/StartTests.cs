@@ -23,8 +23,8 @@ public class StartTests
         string data = NewDataFolder();
         string output = GameRun.Program(data, true, "show");
         Assert.Contains("scene: Home", output);
-        Assert.Contains("TANGRAM/levelProgressDes: 0/6", output);
-        Assert.Contains("TANGRAM/sectionDes: 0 / 2", output);
+        Assert.Contains("TANGRAM/levelProgressDes: 0/9", output);
+        Assert.Contains("TANGRAM/sectionDes: 0 / 3", output);
         Assert.False(File.Exists(Path.Combine(data, "Data", "tangram_3.txt")));
         Directory.Delete(data, true);
     }
@@ -34,7 +34,7 @@ public class StartTests
     {
         GameRun.Home();
         Assert.True(File.Exists(Path.Combine(GameRun.DataPath, "Data", "tangram_3.txt")));
-        Assert.Equal(new[] { 1, 2, 3 }, GameConfig.GetSections(GameType.TANGRAM).Select(s => s.Id));
+        Assert.Equal(new[] { 1, 2, 3, 4 }, GameConfig.GetSections(GameType.TANGRAM).Select(s => s.Id));
 
         // the section list, as Home opens it for a player with levels done, and a tap on the new section
         LevelManager.gameType = GameType.TANGRAM;
@@ -115,8 +115,8 @@ public class StartTests
             "frames 60",
             "show");
         var lines = output.Split('\n').Select(l => l.Trim()).ToList();
-        Assert.Contains("TANGRAM/levelProgressDes: 3/6", lines);
-        Assert.Contains("TANGRAM/sectionDes: 1 / 2", lines);
+        Assert.Contains("TANGRAM/levelProgressDes: 3/9", lines);
+        Assert.Contains("TANGRAM/sectionDes: 1 / 3", lines);
         // muted, night mode off, the language chosen
         int home = lines.FindIndex(l => l.StartsWith("BLOCKS/levelProgressDes"));
         Assert.Equal(new[] { "True", "False" }, lines.Skip(home + 1).Take(2));
