@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using Pelvavik;
@@ -34,10 +35,20 @@ public class GameView : BaseView
         txtLevel.text = string.Format(MultiUtils.GetString("str_Level"), mContext.LevelId);
         txtHintCoin.text = HintCoin().ToString();
         btnSkipGuide.SetActive(LevelManager.isGuideLevel());
-        // The game context can be pushed twice for one level, so the listener is removed before
-        // it is added.
-        Singleton<HUIEventManager>.Instance.RemoveUIEventListener(enUIEventID.UI_Game_Completed, OnGameCompleted);
         Singleton<HUIEventManager>.Instance.AddUIEventListener(enUIEventID.UI_Game_Completed, OnGameCompleted);
+        StartCoroutine(DisplayDialogInGame());
+    }
+
+    /// <summary>
+    /// The level's pop-ups (DialogLogic) open once its scene is active: from Home or the section
+    /// list the game scene is still loading when the game view enters.
+    /// </summary>
+    IEnumerator DisplayDialogInGame()
+    {
+        while (!PelvavikSceneManager.IsGame())
+        {
+            yield return null;
+        }
         MonoSingleton<DialogLogic>.Instance.DisplayDialog();
     }
 

@@ -496,9 +496,7 @@ public class LevelSettleMentView : AnimateView {
 
 	private void goToNextLevel() {
 		ContextManager.Instance.Pop(UIType.LevelSettleMentView, true);
-		LevelManager.playNextLevel (() => {
-			ContextManager.Instance.Push (new GameContext (LevelManager.getCurrentSection().Name, LevelManager.currentLevel+1));
-		});
+		LevelManager.playNextLevel ();
 	}
 
 	private void showInterAd() {

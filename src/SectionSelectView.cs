@@ -87,6 +87,7 @@ public class SectionSelectView : AnimateView
         Pelvavik.Singleton<HUIEventManager>.Instance.AddUIEventListener(enUIEventID.Data_UnLockSection, OnUnLockSection);
 
         base.OnEnter(context);
+        MonoSingleton<DialogLogic>.Instance.DisplayDialog();
     }
 
     public override void OnExit(Pelvavik.BaseContext context)
@@ -387,7 +388,6 @@ public class SectionSelectView : AnimateView
             else
             {
                 LevelManager.playGame(LevelManager.gameType, LevelManager.currentSection, progress);
-                Singleton<ContextManager>.Instance.Push(new GameContext(LevelManager.getCurrentSection().Name, LevelManager.currentLevel + 1));
             }
 
         }));

@@ -2,7 +2,7 @@ using Pelvavik;
 
 /// <summary>
 /// The "new game unlocked" announcements that a level-up queued (UIQueueTempData), one at a time,
-/// on the home screens: the announcement sets the current game.
+/// on Home and the section list, never over a level.
 /// </summary>
 public class UnLockNewGameLogic : BaseMonoSingleton<UnLockNewGameLogic>, IDiaplayDialog
 {

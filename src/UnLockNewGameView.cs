@@ -69,6 +69,8 @@ public class UnLockNewGameView : AnimateView
     
     private void nextToAction()
     {
+        // Only Play makes the announced game the current one; closing leaves the game as it was.
+        LevelManager.gameType = unLockNewGameContext.GameName.ToEnum<GameType>();
         string gameName = LevelManager.gameType.ToString();
         if (!GameData.GetGameUnLockData().IsUnlock(gameName))
         {
