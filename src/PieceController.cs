@@ -96,7 +96,7 @@ public class PieceController : MonoBehaviour
     }
 
     /// <summary>
-    /// 提示: 放到正确位置, 换上提示贴图.
+    /// 提示: 放到正确位置, 换上提示贴图. The guide counts it as placed by hand and moves on.
     /// </summary>
     public void setToCorrectPos()
     {
@@ -104,6 +104,13 @@ public class PieceController : MonoBehaviour
         transform.localScale = TangramAreaUtils.Instance.getGameMainScale();
         inSelectedArea = false;
         GetComponent<MeshRenderer>().material.mainTexture = loader.hintTexture;
+        TangramGuideManager guide = TangramGuideManager.instance;
+        if (guide.isInGuideLevel() && guide.isCurrentPiece(index))
+        {
+            guide.stopAnim();
+            guide.increaseIndex();
+            guide.playAnim();
+        }
     }
 
     public void setToSelectArea()

@@ -180,4 +180,22 @@ public class TangramTests
         AssertPlaced(pieces[1]);
         AssertInTray(pieces[0]);
     }
+
+    [Fact]
+    public void AHintedPieceCountsForTheGuideAsOnePlacedByHandAlsoAfterAReset()
+    {
+        using var saved = new Saved();
+        Saved.Coins(100);
+        foreach (bool reset in new[] { false, true })
+        {
+            Play(0);
+            Host.Call("GameView.OnBtnHintClicked", new string[0]);
+            if (reset) Host.Call("GameView.OnBtnResetClicked", new string[0]);
+            var pieces = Pieces();
+            AssertPlaced(pieces[0]);
+            // the guide has gone on to the next piece, which moves
+            DragTo(pieces[1], pieces[1].getCorrectPos());
+            AssertPlaced(pieces[1]);
+        }
+    }
 }
