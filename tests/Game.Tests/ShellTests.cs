@@ -54,7 +54,7 @@ public class ShellTests : IDisposable
         Assert.Equal(1, LevelManager.getProgress(1));
         GameRun.View<LevelSettleMentView>().OnBtnNextClicked();
         Host.Frames(30);
-        Assert.Equal("Game", GameRun.Top());
+        Assert.Equal(new[] { "Game" }, Host.ViewStack());
         Assert.Equal(1, LevelManager.currentLevel);
         Assert.Equal("Level 2", Text("GameView/txtLevel"));
     }
@@ -165,6 +165,20 @@ public class ShellTests : IDisposable
         // an unlocked game, not a trial: its newbie level opens
         Assert.False(GameData.GetTempGameUnlockData().IsUnlock("BLOCKS"));
         Assert.Equal("Blocks", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void ANewGameIsAnnouncedOnTheSectionListNotOverALevelAndLeavesTheGamePlayed()
+    {
+        Saved.Progress(GameType.TANGRAM, 1, 1);
+        UIQueueTempData.UnlockGameQueue.Enqueue("BLOCKS");
+        Tap(GameRun.View<HomeView>().content, "TANGRAM");
+        Assert.Equal("UnLockNewGame", GameRun.Top());
+        Host.Call("UnLockNewGameView.OnBtnCloseClicked", new string[0]);
+        Tap(GameRun.View<SectionSelectView>().group.transform, "1");
+        Assert.Equal("Tangram", SceneManager.GetActiveScene().name);
+        Assert.Equal(new[] { "Game" }, Host.ViewStack());
+        Assert.Equal(GameType.TANGRAM, LevelManager.gameType);
     }
 
     [Fact]

@@ -60,9 +60,11 @@ public class ShopAdsTests : IDisposable
             Host.Call("GameView.OnBtnHintClicked", new string[0]);
             Assert.Equal("Shop", GameRun.Top());
             online.SetValue(GameData.Instance, LocalGlobalSetting.DISCOUNT_INTERVAL_TIME);
+            // the next level opened from Home: the offer waits for the level's scene
+            GameRun.Home();
             LevelManager.playGame(GameType.TANGRAM, 1, 2);
             Host.Frames(30);
-            Assert.Equal("Discount", GameRun.Top());
+            Assert.Equal(new[] { "Game", "Discount" }, Host.ViewStack());
         }
         finally
         {
