@@ -56,10 +56,12 @@ public class TangramLevelSelector : MonoBehaviour
     }
 
     /// <summary>
-    /// The editor's save: replaces the level being changed, or adds a new one (selected).
+    /// The editor's save: replaces the level being changed, or adds a new one (selected). The list
+    /// keeps a copy as saved, apart from the editor's pieces.
     /// </summary>
     public void modifyComplete(LevelData levelData)
     {
+        levelData = JsonUtility.FromJson<LevelData>(JsonUtility.ToJson(levelData));
         if (modifyIndex < levels.Count)
         {
             levels[modifyIndex] = levelData;

@@ -5,8 +5,9 @@ using UnityEngine;
 /// <summary>
 /// One piece of a Tangram level. vertexs is the outline in order, in cells, relative to the centre
 /// of the piece's centre cell (centerIndex = row * cellCount + column, rows counted from the
-/// bottom); triangles are index triples into vertexs. In the level tool the outline stays in grid
-/// coordinates until TangramLevelGenerator.computeVertexs.
+/// bottom); triangles are index triples into vertexs. In the level tool getVertexs gives the drawn
+/// grid points, which a click is tested against; TangramLevelGenerator.computeVertexs writes the
+/// offsets that are saved.
 /// </summary>
 [Serializable]
 public class TangramPieceData
@@ -41,7 +42,7 @@ public class TangramPieceData
 
     public List<Vector3> getVertexs()
     {
-        return vertexs;
+        return points ?? vertexs;
     }
 
     public void setVertexs(List<Vector3> vertexs)
