@@ -274,6 +274,7 @@ public class LevelManager
         // spent paused.
         gameStartTime = Time.realtimeSinceStartup;
         gameType = _gameType;
+        gameName = GameConfig.GetLocalDisplayName(gameType);
         currentSection = _sectionId;
         currentLevel = _levelIndex;
         GameData.SetLastPlayGame(gameType);

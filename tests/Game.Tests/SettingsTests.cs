@@ -190,4 +190,14 @@ public class SettingsTests
         Assert.Contains("image=" + card, log);
         AssertValidPng(File.ReadAllBytes(card));
     }
+
+    [Fact]
+    public void TheShareCardNamesTheGameOfTheLevel()
+    {
+        TangramTests.Play(0);
+        ShareManager.ShareLevelSettleMent(false);
+        Assert.Equal("Tangram", GameObject.Find("Canvas/Image/txtGameName").GetComponent<Text>().text);
+        Host.Frames(5);
+        GameRun.Home();
+    }
 }
