@@ -176,7 +176,7 @@ public class SettingsTests
         File.Delete(path);
         string log = Log(() => view.OnBtnInviteFriendClicked());
         Assert.Contains("[share] text=" + MultiUtils.GetString("str_Ihavesolveda"), log);
-        Assert.Contains("image=" + path, log);
+        Assert.Contains("&f=3 image=" + path, log);
         AssertValidPng(File.ReadAllBytes(path));
         Close();
 
@@ -187,7 +187,7 @@ public class SettingsTests
         File.Delete(card);
         log = Log(() => { ShareManager.ShareLevelSettleMent(false); Host.Frames(5); });
         (LevelManager.gameType, LevelManager.currentSection, LevelManager.currentLevel) = was;
-        Assert.Contains("image=" + card, log);
+        Assert.Contains("&f=1 image=" + card, log);
         AssertValidPng(File.ReadAllBytes(card));
     }
 
