@@ -1,8 +1,9 @@
+using System.Linq;
 using Pelvavik;
 
 /// <summary>
-/// Sections that need coins to play: locked until bought. Bought sections are saved as
-/// "TYPE_id" names.
+/// Sections that need coins to play: locked until the sections before them in their list (normal
+/// or extended) are completed, or until bought. Bought sections are saved as "TYPE_id" names.
 /// </summary>
 public class GameLockData : MonoSingleton<GameLockData>
 {
@@ -24,7 +25,9 @@ public class GameLockData : MonoSingleton<GameLockData>
     public bool IsLock(GameType gameType, int sectionId, bool log = false)
     {
         var section = GameConfig.GetSection(gameType, sectionId);
-        bool isLock = section != null && section.NeedUnlock && !BoughtSections.IsUnlock(gameType + "_" + sectionId);
+        bool isLock = section != null && section.NeedUnlock && !BoughtSections.IsUnlock(gameType + "_" + sectionId)
+            && !(section.IsExtend() ? GameConfig.GetExtendSections(gameType) : GameConfig.GetNormalSections(gameType))
+                .TakeWhile(s => s.Id != sectionId).All(s => GameData.GetCompletedSectionCount(gameType, s.Id) >= s.Count);
         if (log)
         {
             LogUtil.Log("GameLockData.IsLock " + gameType + "_" + sectionId + ":" + isLock);

@@ -136,6 +136,16 @@ public class ShellTests : IDisposable
     }
 
     [Fact]
+    public void ASectionOpensOnceTheSectionsBeforeItAreCompleted()
+    {
+        Saved.Progress(GameType.TANGRAM, 1, 3);
+        Tap(GameRun.View<HomeView>().content, "TANGRAM");
+        Tap(GameRun.View<SectionSelectView>().group.transform, "2");
+        Assert.Equal("Game", GameRun.Top());
+        Assert.Equal("Shapes", Text("GameView/txtSectionName"));
+    }
+
+    [Fact]
     public void AGameUnlocksWithCoins()
     {
         Saved.LockGame("BLOCKS");
