@@ -62,4 +62,12 @@ public class ShopView : ItemListView
             Singleton<ContextManager>.Instance.Push(new VideoADPromoViewContext());
         }
     }
+
+    /// <summary>
+    /// The restore purchases button: IAPManager is created in code, so the shop's button hands on.
+    /// </summary>
+    public void OnBtnRestoreClicked()
+    {
+        IAPManager.instance.RestoreButtonClick();
+    }
 }

@@ -48,6 +48,21 @@ public class ShopAdsTests : IDisposable
     }
 
     [Fact]
+    public void TheShopsRestoreButtonAsksTheStoreToRestore()
+    {
+        Host.Call("HomeView.OnShopClicked", new string[0]);
+        LogUtil.isLogOn = true;
+        try
+        {
+            Assert.Contains("Transactions restore:", Printed(() => Host.Call("ShopView.OnBtnRestoreClicked", new string[0])));
+        }
+        finally
+        {
+            LogUtil.isLogOn = false;
+        }
+    }
+
+    [Fact]
     public void APlayerShortOfCoinsForAHintIsOfferedTheDiscountAfterAQuarterHourOnline()
     {
         var online = typeof(GameData).GetField("mOnlineSaved", BindingFlags.Instance | BindingFlags.NonPublic);
