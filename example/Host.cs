@@ -125,12 +125,13 @@ public static class Host
         Frames(10);
     }
 
-    // Presses the object as a finger would: a Button's onClick, a Toggle switched on.
+    // Presses the object as a finger would: a Button's onClick, a Toggle switched (a toggle of a
+    // group only on, as the group keeps one on).
     public static string Tap(string path, int index)
     {
         var go = Find(path, index);
         var control = go.GetComponent<Selectable>() ?? throw new ArgumentException("no button or toggle on " + path);
-        if (control is Toggle toggle) toggle.isOn = true;
+        if (control is Toggle toggle) toggle.isOn = toggle.group == null ? !toggle.isOn : true;
         else (control as Button)?.onClick.Invoke();
         Frames(30);
         return "tapped " + go.name;

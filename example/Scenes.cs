@@ -49,6 +49,7 @@ public static class Scenes
         {
             var item = (TangramLevelSelectorItem)c;
             item.toggle.onValueChanged.AddListener(item.onChecked);
+            Wiring.Child(c.gameObject, "modify:Button").GetComponent<Button>().onClick.AddListener(item.modifyButtonClicked);
         };
         EngineHost.RegisterScene(TangramTool, () =>
         {
@@ -72,6 +73,7 @@ public static class Scenes
         {
             var item = (BlocksLevelSelectorItem)c;
             item.toggle.onValueChanged.AddListener(item.onChecked);
+            Wiring.Child(c.gameObject, "modify:Button").GetComponent<Button>().onClick.AddListener(item.modifyItem);
         };
         Wiring.Hooks["BlocksLevelModifyColorItem"] = c =>
         {
