@@ -1,5 +1,6 @@
 /// <summary>
-/// The ad switches and thresholds (1 = on; levels; seconds).
+/// The ad switches and thresholds (1 = on; levels; seconds): the defaults used without a
+/// remote-config service (none is here).
 /// </summary>
 public class RemoteConfig
 {

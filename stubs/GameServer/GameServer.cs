@@ -1,10 +1,13 @@
 // Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the game catalogue
-// (gameconfig), the settings (settings_v3) and the section files from the data files beside it.
+// (gameconfig), the settings (settings_v3) and the section files from the data files beside it;
+// "no update" to a game that sends the version it already holds.
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 
 public class GameServer : IDisposable
 {
@@ -48,6 +51,11 @@ public class GameServer : IDisposable
         try
         {
             byte[] body = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+            // A game that already holds the file's version (dv for the catalogue, version for the
+            // settings) is told there is no update: code 200 and no data.
+            string held = ctx.Request.QueryString["dv"] ?? ctx.Request.QueryString["version"];
+            if (held != null && path.EndsWith(".json") && held == (string)JObject.Parse(Encoding.UTF8.GetString(body))["data"]["version"])
+                body = Encoding.UTF8.GetBytes("{\"code\":200,\"msg\":\"ok\",\"data\":null}");
             res.StatusCode = File.Exists(path) ? 200 : 404;
             res.ContentLength64 = body.Length;
             res.OutputStream.Write(body, 0, body.Length);

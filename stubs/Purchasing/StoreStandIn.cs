@@ -1,4 +1,5 @@
-// Stand-in for the billing SDK (UnityEngine.Purchasing): StoreStandIn, the store behind the controller; a purchase answers unpaid
+// Stand-in for the billing SDK (UnityEngine.Purchasing): StoreStandIn, the store behind the controller; a purchase answers
+// unpaid and the refusal is printed (a real store shows its own refusal sheet); restore re-delivers the non-consumables it sold
 using System;
 using System.Collections.Generic;
 using UnityEngine.Purchasing.Security;
@@ -14,6 +15,7 @@ namespace UnityEngine.Purchasing
         internal static readonly Dictionary<string, IPurchaseReceipt> issuedReceipts = new Dictionary<string, IPurchaseReceipt>();
 
         readonly IStoreListener listener;
+        readonly List<Product> soldNonConsumables = new List<Product>();
 
         internal StoreStandIn(IStoreListener listener, ProductCollection products)
         {
@@ -30,12 +32,14 @@ namespace UnityEngine.Purchasing
             {
                 if (!paid)
                 {
+                    Debug.Log("[store] payment declined: " + product.definition.id);
                     listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                     return;
                 }
                 string transactionID = "stand-in-" + (issuedReceipts.Count + 1);
                 product.receipt = "stand-in receipt " + transactionID + " for " + product.definition.id;
                 issuedReceipts[product.receipt] = new Receipt(product.definition.id, transactionID);
+                if (product.definition.type == ProductType.NonConsumable) soldNonConsumables.Add(product);
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             });
         }
@@ -45,10 +49,14 @@ namespace UnityEngine.Purchasing
             return (T)(object)this;
         }
 
-        // There is nothing to restore.
+        // The non-consumables this store sold come again through ProcessPurchase (none while it is unpaid).
         public void RestoreTransactions(Action<bool> callback)
         {
-            callback(true);
+            EngineHost.NextFrame(() =>
+            {
+                foreach (Product product in soldNonConsumables) listener.ProcessPurchase(new PurchaseEventArgs(product));
+                callback(true);
+            });
         }
 
         class Receipt : IPurchaseReceipt

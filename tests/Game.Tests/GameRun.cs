@@ -49,6 +49,12 @@ public static class GameRun
     // Runs the host program with these typed commands in a data folder of its own; gives what it printed.
     public static string Program(string dataPath, bool offline, params string[] commands)
     {
+        return Program(dataPath, offline, null, commands);
+    }
+
+    // The same with the game server at this address instead of the program's own stand-in.
+    public static string Program(string dataPath, bool offline, string server, string[] commands)
+    {
         var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Example.dll") + "\"" + (offline ? " --offline" : ""))
         {
             RedirectStandardInput = true,
@@ -58,6 +64,7 @@ public static class GameRun
         };
         info.Environment["GAME_DATA_PATH"] = dataPath;
         info.Environment.Remove("GAME_SERVER");
+        if (server != null) info.Environment["GAME_SERVER"] = server;
         using var p = System.Diagnostics.Process.Start(info);
         var err = p.StandardError.ReadToEndAsync();
         foreach (var c in commands) p.StandardInput.WriteLine(c);

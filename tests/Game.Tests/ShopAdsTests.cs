@@ -48,6 +48,19 @@ public class ShopAdsTests : IDisposable
     }
 
     [Fact]
+    public void ARestoreGivesBackTheNoAdsTheStoreSoldButNotItsCoins()
+    {
+        StoreStandIn.PayForTests = true;
+        Buy("660_coins_no_ads_4_99");
+        UnityEngine.PlayerPrefs.DeleteKey("ads_removed");
+        Saved.Coins(0);
+        Host.Call("IAPManager.RestoreButtonClick", new string[0]);
+        Host.Frames(5);
+        Assert.True(GameData.HasBoughtNoAd());
+        Assert.Equal(0, GameData.GetPlayerData().Coin);
+    }
+
+    [Fact]
     public void APlayerShortOfCoinsForAHintIsOfferedTheDiscountAfterAQuarterHourOnline()
     {
         var online = typeof(GameData).GetField("mOnlineSaved", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -61,11 +61,43 @@ public class StartTests
     }
 
     [Fact]
+    public void AStartThatHoldsTheServersVersionsIsToldNoUpdateAndKeepsItsCatalogue()
+    {
+        string data = NewDataFolder();
+        GameRun.Program(data, false);
+        string catalogue = Path.Combine(data, "Data", "pb_game.data");
+        var old = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        File.SetLastWriteTimeUtc(catalogue, old);
+        string output = GameRun.Program(data, false, "call PatchManager.get_EnPatchState", "show");
+        Assert.Contains("Success", output);
+        Assert.Contains("TANGRAM/sectionDes: 0 / 3", output);
+        Assert.Equal(old, File.GetLastWriteTimeUtc(catalogue));
+        Directory.Delete(data, true);
+    }
+
+    [Fact]
+    public void AServerThatNeverAnswersLeavesTheLaunchToItsTimeOutWithTheBundledData()
+    {
+        // the system accepts the connections (into the backlog); nothing answers them
+        var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        silent.Start();
+        string data = NewDataFolder();
+        string output = GameRun.Program(data, false, "http://" + silent.LocalEndpoint, new[] { "frames 60", "call PatchManager.get_PatchReason", "show" });
+        silent.Stop();
+        Assert.Contains(PatchManager.ErrorTimeout1, output.Split('\n').Select(l => l.Trim()));
+        Assert.Contains("scene: Home", output);
+        Assert.Contains("TANGRAM/sectionDes: 0 / 2", output);
+        Directory.Delete(data, true);
+    }
+
+    [Fact]
     public void PatchProgressCountsTheDownloadedFiles()
     {
         GameRun.Home();
         string cached = Path.Combine(GameRun.DataPath, "Data", "tangram_3.txt");
         File.Delete(cached);
+        // and the catalogue's version, so that the server sends the catalogue again
+        File.Delete(Path.Combine(GameRun.DataPath, "Data", "configversion.data"));
         // a fresh patch run, with a launcher screen to show its progress (its own start is not run)
         UnityEngine.Object.Destroy(PatchManager.Instance.gameObject);
         Host.Frames(1);

@@ -11,26 +11,35 @@ namespace UnityEngine.Networking
         static readonly HttpClient client = new HttpClient();
 
         Task task;
+        double sentAt;
+        readonly System.Diagnostics.Stopwatch sinceSent = new System.Diagnostics.Stopwatch();
 
         public string url { get; private set; }
         public DownloadHandler downloadHandler { get; private set; } = new DownloadHandler();
         public string error { get; private set; }
 
-        // Answers are read on the main thread; the first look waits for the answer, so the frame on
-        // which a request ends does not hang on the machine's speed and runs repeat.
+        // Answers are read on the main thread. A look waits for the answer until the real time since
+        // the request reaches the frame time since it plus a second: an answer within that second
+        // lands on the first frame that looks (for WWW the frame after the request), so runs repeat;
+        // a slower one on a later frame; and while a server does not answer, the frame clock runs on
+        // at about real time, so the time-outs counted on it fire.
         public bool isDone
         {
             get
             {
                 if (task == null) return false;
-                task.Wait();
-                return true;
+                return task.Wait(TimeSpan.FromSeconds(Math.Max(0, 1 + Time.clock - sentAt - sinceSent.Elapsed.TotalSeconds)));
             }
         }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest { url = uri }; }
 
-        public void SendWebRequest() { task = Task.Run(Send); }
+        public void SendWebRequest()
+        {
+            sentAt = Time.clock;
+            sinceSent.Start();
+            task = Task.Run(Send);
+        }
 
         async Task Send()
         {
