@@ -48,18 +48,16 @@ public class ShopAdsTests : IDisposable
     }
 
     [Fact]
-    public void TheShopsRestoreButtonAsksTheStoreToRestore()
+    public void TheShopsRestoreButtonGivesBackTheNoAdsTheStoreSoldButNotItsCoins()
     {
-        Host.Call("HomeView.OnShopClicked", new string[0]);
-        LogUtil.isLogOn = true;
-        try
-        {
-            Assert.Contains("Transactions restore:", Printed(() => Host.Call("ShopView.OnBtnRestoreClicked", new string[0])));
-        }
-        finally
-        {
-            LogUtil.isLogOn = false;
-        }
+        StoreStandIn.PayForTests = true;
+        Buy("660_coins_no_ads_4_99");
+        UnityEngine.PlayerPrefs.DeleteKey("ads_removed");
+        Saved.Coins(0);
+        Host.Call("ShopView.OnBtnRestoreClicked", new string[0]);
+        Host.Frames(5);
+        Assert.True(GameData.HasBoughtNoAd());
+        Assert.Equal(0, GameData.GetPlayerData().Coin);
     }
 
     [Fact]
