@@ -180,24 +180,18 @@ public class SettingsTests
         AssertValidPng(File.ReadAllBytes(path));
         Close();
 
-        // from a level's results (its share button): the card with the level on it, captured
-        var was = (LevelManager.gameType, LevelManager.currentSection, LevelManager.currentLevel);
-        (LevelManager.gameType, LevelManager.currentSection, LevelManager.currentLevel) = (GameType.TANGRAM, 1, 0);
+        // from a level's results (its share button): the card with the game and level on it, captured
+        TangramTests.Play(0);
         string card = Path.Combine(Application.persistentDataPath, "levelsettlement_share.png");
         File.Delete(card);
-        log = Log(() => { ShareManager.ShareLevelSettleMent(false); Host.Frames(5); });
-        (LevelManager.gameType, LevelManager.currentSection, LevelManager.currentLevel) = was;
+        log = Log(() =>
+        {
+            ShareManager.ShareLevelSettleMent(false);
+            Assert.Equal("Tangram", GameObject.Find("Canvas/Image/txtGameName").GetComponent<Text>().text);
+            Host.Frames(5);
+        });
         Assert.Contains("&f=1 image=" + card, log);
         AssertValidPng(File.ReadAllBytes(card));
-    }
-
-    [Fact]
-    public void TheShareCardNamesTheGameOfTheLevel()
-    {
-        TangramTests.Play(0);
-        ShareManager.ShareLevelSettleMent(false);
-        Assert.Equal("Tangram", GameObject.Find("Canvas/Image/txtGameName").GetComponent<Text>().text);
-        Host.Frames(5);
         GameRun.Home();
     }
 }

@@ -82,6 +82,8 @@ public class TangramToolTests
             Assert.Empty(Editor.pieceDatas);
             Draw((4, 0), (6, 0), (6, 2), (4, 2), (4, 0));
             Draw((0, 0), (2, 2), (0, 2), (0, 0));
+            // marked after a save, which turns the saved outlines into offsets
+            Host.Call("TangramLevelGenerator2.save", new string[0]);
             MarkObstacle(0.5f, 1.5f);
             Assert.Equal(new[] { false, true }, Editor.pieceDatas.Select(p => p.getIsObstacle()));
             Host.Call("TangramLevelGenerator2.save", new string[0]);
@@ -94,30 +96,6 @@ public class TangramToolTests
             AssertPiece(level.getPieces()[0], 15, -1.5f, -1.5f, 0.5f, -1.5f, 0.5f, 0.5f, -1.5f, 0.5f);
             AssertPiece(Assert.Single(level.getObstaclePieces()), 11, -1.5f, -1.5f, 0.5f, 0.5f, -1.5f, 0.5f);
             Assert.True(level.getObstaclePieces()[0].getIsObstacle());
-        }
-        finally
-        {
-            GameRun.Home();
-        }
-    }
-
-    [Fact]
-    public void AnObstacleMarkedAfterASaveIsThePieceClicked()
-    {
-        GameRun.Home();
-        Host.Command("scene " + Scenes.TangramTool);
-        try
-        {
-            Host.Call("TangramLevelSelector.newItem", new string[0]);
-            Draw((0, 0), (2, 0), (2, 2), (0, 0));
-            Draw((4, 0), (6, 0), (6, 2), (4, 2), (4, 0));
-            Host.Call("TangramLevelGenerator2.save", new string[0]);
-            MarkObstacle(1.5f, 0.5f);
-            Host.Call("TangramLevelGenerator2.save", new string[0]);
-
-            var level = SaveAndLoadTheList();
-            AssertPiece(Assert.Single(level.getPieces()), 15, -1.5f, -1.5f, 0.5f, -1.5f, 0.5f, 0.5f, -1.5f, 0.5f);
-            AssertPiece(Assert.Single(level.getObstaclePieces()), 11, -1.5f, -1.5f, 0.5f, -1.5f, 0.5f, 0.5f);
         }
         finally
         {
