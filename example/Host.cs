@@ -117,7 +117,7 @@ public static class Host
     // Press and release a mouse button (0 left, 1 right) on the object.
     public static void Click(string objectName, int button)
     {
-        var go = GameObject.Find(objectName) ?? throw new ArgumentException("no object " + objectName);
+        var go = Find(objectName, 0);
         Vector3 at = Camera.main.WorldToScreenPoint(go.transform.position);
         EngineHost.SendMouse(go, "OnMouseDown", at, button);
         Frames(1);

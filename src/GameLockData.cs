@@ -26,7 +26,7 @@ public class GameLockData : MonoSingleton<GameLockData>
     {
         var section = GameConfig.GetSection(gameType, sectionId);
         bool isLock = section != null && section.NeedUnlock && !BoughtSections.IsUnlock(gameType + "_" + sectionId)
-            && !(section.IsExtend() ? GameConfig.GetExtendSections(gameType) : GameConfig.GetNormalSections(gameType))
+            && !GameConfig.GetGameInfo(gameType).GetSections(section.IsExtend())
                 .TakeWhile(s => s.Id != sectionId).All(s => GameData.GetCompletedSectionCount(gameType, s.Id) >= s.Count);
         if (log)
         {
