@@ -108,9 +108,14 @@ public class BlocksPieceController : MonoBehaviour
         inGameArea = true;
     }
 
+    /// <summary>
+    /// 提示: the guide counts the piece as placed by hand, and its finger moves on.
+    /// </summary>
     public void setToCorrectPos()
     {
         moveToCell(pieceData.getCorrectRow(), pieceData.getCorrectColumn());
+        BlocksGuideManager.instance.stopAnim();
+        BlocksGuideManager.instance.playAnim();
     }
 
     public bool checkPositionCorrect()

@@ -194,7 +194,7 @@ public class BlocksTests : IDisposable
     }
 
     [Fact]
-    public void SkippingTheGuideStopsTheFingerForTheRestOfTheLevel()
+    public void AHintMovesTheFingerOnAndSkippingTheGuideStopsItForTheRestOfTheLevel()
     {
         OpenFirstLevel();
         var guide = BlocksGuideManager.instance;
@@ -203,6 +203,11 @@ public class BlocksTests : IDisposable
         // picked up and dropped back in the tray, the finger shows again
         DragTo(Piece(2), Piece(2).transform.position);
         Assert.True(guide.guideHand.IsAnimRunning());
+        // a hint places the finger's piece (the bar) and the finger moves on to the next, Piece2
+        GameData.GetPlayerData().AddCoin(ServerConfig.GetInstance().ServerData.global.hintCoin, enCoinChangeType.shop);
+        GameRun.View<GameView>().OnBtnHintClicked();
+        Host.Frames(40);
+        Assert.Equal((Vector2)Piece(2).getCorrectPos(), (Vector2)guide.guideHand.transform.position);
 
         GameRun.View<GameView>().OnBtnSkipGuideClicked();
         Host.Frames(5);
