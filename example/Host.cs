@@ -167,7 +167,7 @@ public static class Host
         foreach (var piece in UnityEngine.Object.FindObjectsOfType<BlocksPieceController>())
             sb.AppendLine("  piece " + piece.name + " at " + Xy(piece.transform.position) + " fits at " + Xy(piece.getCorrectPos()));
         foreach (var hand in UnityEngine.Object.FindObjectsOfType<GuideHand>())
-            if (hand.gameObject.activeInHierarchy) sb.AppendLine("  finger at " + Xy(hand.transform.position));
+            if (hand.IsAnimRunning()) sb.AppendLine("  finger at " + Xy(hand.transform.position));
         return sb.ToString().TrimEnd();
     }
 

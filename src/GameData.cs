@@ -63,6 +63,8 @@ public class GameData
         mGameUnlockData.ReadUnlockData();
         mTempGameUnlockData = new GameUnlockData(KEY_TEMP_UNLOCK_GAMES, false);
         mTempGameUnlockData.ReadUnlockData();
+        // A game bought (by level or with coins) ends its trial.
+        mGameUnlockData.OnUnLockGames += (type, game) => mTempGameUnlockData.RemoveUnlockGame(game);
         mTempSectionUnlockData = new GameUnlockData(KEY_TEMP_UNLOCK_SECTIONS, false);
         mTempSectionUnlockData.ReadUnlockData();
 

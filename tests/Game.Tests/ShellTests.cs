@@ -162,6 +162,7 @@ public class ShellTests : IDisposable
     public void AGameTheNewLevelReachesIsUnlockedAnnouncedAtHomeAndPlays()
     {
         Saved.LockGame("BLOCKS");
+        GameData.GetTempGameUnlockData().DoUnlockGame("BLOCKS", enUnlockGameType.trial); // on a video trial
         Saved.Progress(GameType.BLOCKS, 1, 0);
         MonoSingleton<ServerConfig>.Instance.ServerData.gameUnclock.games.Find(g => g.type == "BLOCKS").level = GameData.GetPlayerData().Level + 1;
         (LevelManager.gameType, LevelManager.currentSection, LevelManager.currentLevel) = (GameType.TANGRAM, 1, 0);
@@ -172,7 +173,7 @@ public class ShellTests : IDisposable
         Assert.Equal("UnLockNewGame", GameRun.Top());
         Host.Call("UnLockNewGameView.OnBtnPlayGameClicked", new string[0]);
         Host.Frames(60);
-        // an unlocked game, not a trial: its newbie level opens
+        // an unlocked game, its trial ended: its newbie level opens
         Assert.False(GameData.GetTempGameUnlockData().IsUnlock("BLOCKS"));
         Assert.Equal("Blocks", SceneManager.GetActiveScene().name);
     }
