@@ -3,7 +3,8 @@ using Pelvavik;
 
 /// <summary>
 /// Sections that need coins to play: locked until the sections before them in their list (normal
-/// or extended) are completed, or until bought. Bought sections are saved as "TYPE_id" names.
+/// or extended) are completed (the first of a list: never), or until bought. Bought sections are
+/// saved as "TYPE_id" names.
 /// </summary>
 public class GameLockData : MonoSingleton<GameLockData>
 {
@@ -25,9 +26,10 @@ public class GameLockData : MonoSingleton<GameLockData>
     public bool IsLock(GameType gameType, int sectionId, bool log = false)
     {
         var section = GameConfig.GetSection(gameType, sectionId);
+        // With no section before it, a section opens only when bought.
+        var before = section == null ? null : GameConfig.GetGameInfo(gameType).GetSections(section.IsExtend()).TakeWhile(s => s.Id != sectionId).ToList();
         bool isLock = section != null && section.NeedUnlock && !BoughtSections.IsUnlock(gameType + "_" + sectionId)
-            && !GameConfig.GetGameInfo(gameType).GetSections(section.IsExtend())
-                .TakeWhile(s => s.Id != sectionId).All(s => GameData.GetCompletedSectionCount(gameType, s.Id) >= s.Count);
+            && (before.Count == 0 || !before.All(s => GameData.GetCompletedSectionCount(gameType, s.Id) >= s.Count));
         if (log)
         {
             LogUtil.Log("GameLockData.IsLock " + gameType + "_" + sectionId + ":" + isLock);

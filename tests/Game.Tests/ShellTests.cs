@@ -136,13 +136,18 @@ public class ShellTests : IDisposable
     }
 
     [Fact]
-    public void ASectionOpensOnceTheSectionsBeforeItAreCompleted()
+    public void ASectionOpensOnceTheSectionsBeforeItAreCompletedAPaidFirstOneOnlyWhenBought()
     {
         Saved.Progress(GameType.TANGRAM, 1, 3);
         Tap(GameRun.View<HomeView>().content, "TANGRAM");
         Tap(GameRun.View<SectionSelectView>().group.transform, "2");
         Assert.Equal("Game", GameRun.Top());
         Assert.Equal("Shapes", Text("GameView/txtSectionName"));
+        // a paid section first in its list (the extended one, made paid here) has none before it
+        var extra = GameConfig.GetSection(GameType.TANGRAM, 4);
+        extra.needUnlock = 1;
+        try { Assert.True(MonoSingleton<GameLockData>.Instance.IsLock(GameType.TANGRAM, 4)); }
+        finally { extra.needUnlock = 0; }
     }
 
     [Fact]
