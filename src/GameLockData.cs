@@ -26,15 +26,20 @@ public class GameLockData : MonoSingleton<GameLockData>
     public bool IsLock(GameType gameType, int sectionId, bool log = false)
     {
         var section = GameConfig.GetSection(gameType, sectionId);
-        // With no section before it, a section opens only when bought.
-        var before = section == null ? null : GameConfig.GetGameInfo(gameType).GetSections(section.IsExtend()).TakeWhile(s => s.Id != sectionId).ToList();
         bool isLock = section != null && section.NeedUnlock && !BoughtSections.IsUnlock(gameType + "_" + sectionId)
-            && (before.Count == 0 || !before.All(s => GameData.GetCompletedSectionCount(gameType, s.Id) >= s.Count));
+            && !SectionsBeforeCompleted(gameType, section);
         if (log)
         {
             LogUtil.Log("GameLockData.IsLock " + gameType + "_" + sectionId + ":" + isLock);
         }
         return isLock;
+    }
+
+    // False for the first section of its list: with none before it, a section opens only when bought.
+    bool SectionsBeforeCompleted(GameType gameType, ResponseSection section)
+    {
+        var before = GameConfig.GetGameInfo(gameType).GetSections(section.IsExtend()).TakeWhile(s => s.Id != section.Id).ToList();
+        return before.Count > 0 && before.All(s => GameData.GetCompletedSectionCount(gameType, s.Id) >= s.Count);
     }
 
     public void UnlockSection(GameType gameType, int sectionId)
