@@ -283,6 +283,10 @@ public class LevelSettleMentView : AnimateView {
 							// The base reward is stored on the context so the video payout and the
 							// fly animation can use it later.
 							this.mContext.addedCoin = coinCount;
+						} else {
+							// A level-up that pays no coins has no reward panel: the result
+							// buttons appear as without a level-up.
+							this.DoButtonsAnim ();
 						}
 						HonorManager.getUserExceed (null);
 					} else {

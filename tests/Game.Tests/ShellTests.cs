@@ -102,6 +102,14 @@ public class ShellTests : IDisposable
         // the coins fly to the counter and the next level opens
         Assert.Equal("Game", GameRun.Top());
         Assert.Equal(2, LevelManager.currentLevel);
+        // a level-up that pays no coins shows the result buttons
+        MonoSingleton<ServerConfig>.Instance.ServerData.userLevel.coin = new List<int> { 0 };
+        Saved.ExpShortOfALevel(1);
+        Solve();
+        Host.Frames(90);
+        var next = (Button)typeof(LevelSettleMentView).GetField("nextBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameRun.View<LevelSettleMentView>());
+        Assert.True(next.gameObject.activeSelf);
+        Assert.Equal(Vector3.one, next.transform.localScale);
     }
 
     [Fact]
