@@ -252,6 +252,19 @@ public class ShellTests : IDisposable
         // no video later, no trial, the pop-up still open
         Assert.Equal("UnLockGame", GameRun.Top());
         Assert.False(GameData.GetTempGameUnlockData().IsUnlock("BLOCKS"));
+        // the same for a section's trial
+        Host.Call("UnLockGameView.OnBtnCloseClicked", new string[0]);
+        Saved.Progress(GameType.TANGRAM, 1, 1);
+        Tap(GameRun.View<HomeView>().content, "TANGRAM");
+        Tap(GameRun.View<SectionSelectView>().group.transform, "2");
+        AdsManager.Instance.showRewardVideo("elsewhere");
+        Host.Frames(2);
+        GameRun.View<UnLockSectionView>().OnBtnWatchVideoClicked();
+        Host.Frames(2);
+        GameRun.View<VideoLoadingView>().OnClose();
+        Host.Frames(150);
+        Assert.Equal("UnLockSection", GameRun.Top());
+        Assert.False(GameData.GetTempSectionUnlockData().IsUnlock("2"));
     }
 
     [Fact]
