@@ -7,7 +7,7 @@ using Pelvavik;
 public class DiscountLogic : BaseMonoSingleton<DiscountLogic>, IDiaplayDialog
 {
     /// <summary>
-    /// Holds GamePlayTime when the popup was shown, but NeedShow compares it with TodayOnlineTime.
+    /// Holds TodayOnlineTime when the popup was shown, which NeedShow compares with TodayOnlineTime.
     /// </summary>
     public int lastShowTime = 0;
 
@@ -49,7 +49,7 @@ public class DiscountLogic : BaseMonoSingleton<DiscountLogic>, IDiaplayDialog
         if (NeedShow())
         {
             Singleton<ContextManager>.Instance.Push(new DiscountContext());
-            lastShowTime = GameData.GamePlayTime;
+            lastShowTime = GameData.TodayOnlineTime;
             HPrefs.SetValue<System.DateTime>("PUZZLEBOX_LAST_DISCOUNTVIEW_SHOWTIME", System.DateTime.Now);
             return true;
         }

@@ -51,8 +51,12 @@ public class EmailUtil
         {
             sign = "+";
         }
-        // An offset of 8 hours gives "GMT+0800(CST)".
-        string evalue = "GMT" + sign + "0" + hour + "00(CST)";
+        else if (hour < 0)
+        {
+            sign = "-";
+        }
+        // An offset of 8 hours gives "GMT+0800(CST)", one of -5 hours "GMT-0500(CST)".
+        string evalue = "GMT" + sign + Math.Abs(hour).ToString("00") + "00(CST)";
         sb.AppendLine("TimeZone=" + evalue);
 
         sb.AppendLine("Screen=" + Screen.width + "x" + Screen.height);

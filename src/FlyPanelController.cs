@@ -113,10 +113,10 @@ public class FlyPanelController : MonoBehaviour {
         // Start and second point are the same here, so coins jump from the start point to their
         // layout offsets only, and then fly to goldEndPos.
         showAnim(startPoint, startPoint, goldEndPos.transform.position, getFlyLevelByNumber(number), (coinType, animTime) => {
-            // The counter tween is restarted on every coin callback, once per child, all running
-            // from oriGold to oriGold + number.
-            Tween tween = goldText.DoIntValueTween(oriGold, oriGold + number);
+            // The counter tween starts once, when the first coin arrives, and runs from oriGold to
+            // oriGold + number.
             if (coinType == CoinType.First) {
+                Tween tween = goldText.DoIntValueTween(oriGold, oriGold + number);
                 goldInfoUI.showCoinReachAnim(animTime);
             }
             if (coinCallback != null) {

@@ -226,7 +226,7 @@ public class LevelManager
                 {"section",getCurrentSection().GetEnName()},
                 {"from",gameType.ToString()},
                 {"newlevel",isNewLevelComplete.ToString()},
-                {"state",isTempUnlock ? "privew" : "unlocked " },
+                {"state",isTempUnlock ? "preview" : "unlocked" },
                 {"time",useTime.ToString()},
             });
             if (IsFirstSection())

@@ -73,9 +73,8 @@ public class PbAnalytics
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         foreach (KeyValuePair<string, object> pair in parameters)
         {
-            // Every value is converted with ToString(), so a null value throws
-            // NullReferenceException.
-            dictionary.Add(pair.Key, pair.Value.ToString());
+            // Every value is converted with ToString(), and null becomes an empty string.
+            dictionary.Add(pair.Key, pair.Value != null ? pair.Value.ToString() : string.Empty);
         }
         return dictionary;
     }

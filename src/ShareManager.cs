@@ -84,6 +84,7 @@ public class ShareManager : BaseMonoSingleton<ShareManager>
         texture.Apply();
 
         byte[] bytes = texture.EncodeToPNG();
+        Destroy(texture);
 
         camera.targetTexture = null;
         RenderTexture.active = null;
@@ -155,6 +156,7 @@ public class ShareManager : BaseMonoSingleton<ShareManager>
         screenShot.Apply();
 
         byte[] bytes = screenShot.EncodeToJPG();
+        Destroy(screenShot);
 
         string filename = Application.persistentDataPath + "/level_share.jpg";
         File.WriteAllBytes(filename, bytes);

@@ -87,8 +87,7 @@ public class UnLockGameView : AnimateView
             btnEnter.SetActive(false);
 
             var pos = unlockObject.gameObject.transform.localPosition;
-            // The z coordinate takes pos.y, not pos.z, in both branches.
-            unlockObject.gameObject.transform.localPosition = new Vector3(0, pos.y, pos.y);
+            unlockObject.gameObject.transform.localPosition = new Vector3(0, pos.y, pos.z);
 
             var rect = unlockObject.GetComponent<RectTransform>();
             var size = rect.sizeDelta;
@@ -102,7 +101,7 @@ public class UnLockGameView : AnimateView
             btnEnter.SetActive(true);
 
             var pos = unlockObject.gameObject.transform.localPosition;
-            unlockObject.gameObject.transform.localPosition = new Vector3(-261, pos.y, pos.y);
+            unlockObject.gameObject.transform.localPosition = new Vector3(-261, pos.y, pos.z);
 
             var rect = unlockObject.GetComponent<RectTransform>();
             var size = rect.sizeDelta;

@@ -84,7 +84,7 @@ public class UnLockSectionView : AnimateView
             btnEnter.SetActive(false);
             btnVideo.SetActive(false);
             var pos = unlockObject.gameObject.transform.localPosition;
-            unlockObject.gameObject.transform.localPosition = new Vector3(0, pos.y, pos.y);
+            unlockObject.gameObject.transform.localPosition = new Vector3(0, pos.y, pos.z);
 
             var rect = unlockObject.GetComponent<RectTransform>();
             var size = rect.sizeDelta;
@@ -95,8 +95,7 @@ public class UnLockSectionView : AnimateView
         {
             btnVideo.SetActive(true);
             var pos = unlockObject.gameObject.transform.localPosition;
-            // The z coordinate takes pos.y, not pos.z.
-            unlockObject.gameObject.transform.localPosition = new Vector3(-261, pos.y, pos.y);
+            unlockObject.gameObject.transform.localPosition = new Vector3(-261, pos.y, pos.z);
 
             var rect = unlockObject.GetComponent<RectTransform>();
             var size = rect.sizeDelta;

@@ -49,7 +49,7 @@ public class UpArpuAdsController1 : AdsControllerBase
 
     private void initSDK()
     {
-        UpArpuSDKAPI.initSDK("YOUR_UPARPU_APP_ID", "YOUR_UPARPU_APP_KEY");
+        UpArpuSDKAPI.initSDK("YOUR_UPARPU_APP_ID", "YOUR_UPARPU_APP_KEY", initListener);
     }
 
     public override bool showInterstitial(string unitID = "")

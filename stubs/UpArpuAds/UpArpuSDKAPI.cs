@@ -6,9 +6,10 @@ namespace UpArpuAds.Api
 {
     public class UpArpuSDKAPI
     {
-        public static void initSDK(string appId, string appKey)
+        public static void initSDK(string appId, string appKey, UpArpuSDKInitListener listener)
         {
             Debug.Log("[ads] SDK started for app " + appId);
+            if (listener != null) listener.initSuccess();
         }
     }
 }
