@@ -242,8 +242,8 @@ public class TangramAreaUtils : MonoBehaviour
         gameAreaEdgeVertexs.Add(new Vector3(gameAreaStartXY.x + width, gameAreaStartXY.y, 0));
         gameAreaEdgeVertexs.Add(new Vector3(gameAreaStartXY.x + width, gameAreaStartXY.y + width, 0));
         gameAreaEdgeVertexs.Add(new Vector3(gameAreaStartXY.x, gameAreaStartXY.y + width, 0));
-        // The index list refers to vertices up to 9, but only four are added here.
-        gameAreaEdgeTriangles = new int[] { 0, 1, 9, 9, 1, 8, 8, 1, 2, 7, 8, 2, 3, 7, 2, 6, 7, 3, 4, 6, 3, 3, 6, 4 };
+        // Two triangles over the four corners, turning the same way as the pieces' triangles.
+        gameAreaEdgeTriangles = new int[] { 0, 1, 2, 0, 2, 3 };
     }
 
     /** 获取游戏区域的顶点所构成的三角形数据 */

@@ -170,9 +170,8 @@ public class TangramChcekCollisionUtils {
         float gameMainEndY = gameMainStartY + TangramAreaUtils.Instance.getGameMainWidth();
         // 超过左右边界
         for (int i = 0; i < vertexs.Count; i++) {
-            // Unlike checkCollision, rotation is not applied here, so bounds use the unrotated
-            // vertex layout.
-            Vector3 pos = vertexs [i] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
+            // As in checkCollision, the vertex is scaled, then rotated, then offset by world position.
+            Vector3 pos = controller.gameObject.transform.rotation * (vertexs [i] * controller.gameObject.transform.localScale.x) + controller.gameObject.transform.position;
             // Approximately lets a vertex sit exactly on the border without counting as outside.
             if ((!Mathf.Approximately(pos.x, gameMainStartX) && pos.x < gameMainStartX) ||
                 (!Mathf.Approximately(pos.x, gameMainEndX) && pos.x > gameMainEndX) ||

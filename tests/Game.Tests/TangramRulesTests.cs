@@ -71,7 +71,7 @@ public class TangramRulesTests
     {
         // level 1 of the first section has 2 x 2 cells; the scene's board is 6 units wide,
         // centred at (0, 1): it starts at (-3, -2), 3 units a cell
-        TangramTests.Play(1);
+        var piece = TangramTests.Play(1)[2];
         var area = TangramAreaUtils.Instance;
         AssertNear(V(1.5f, -0.5f), area.adjustPosition(V(0.2f, 0.1f)));
         AssertNear(V(-1.5f, 2.5f), area.adjustPosition(V(-1.5f, 2.5f)));
@@ -84,6 +84,16 @@ public class TangramRulesTests
         Assert.False(area.checkPositionCorrect(V(-1.5f, 2.5f), 3));
         Assert.False(area.checkPositionCorrect(V(-4.5f, 2.5f), 2));
         AssertNear(V(-1.5f, 2.5f), area.getCorrectPosition(new TangramPieceData { centerIndex = 2 }));
+
+        // the board's edge mesh: two triangles over its four corners
+        Assert.Equal(new[] { V(-3, -2), V(3, -2), V(3, 4), V(-3, 4) }, area.getGameAreaEdgeVertexs());
+        Assert.Equal(new[] { 0, 1, 2, 0, 2, 3 }, area.getGameAreaEdgeTriangles());
+
+        // piece 2 fills the board's lower-right half at its place; turned half round it sticks out
+        TangramTests.DragTo(piece, piece.getCorrectPos());
+        Assert.False(TangramChcekCollisionUtils.checkOutSideEdge(piece));
+        piece.transform.rotation = Quaternion.Euler(0, 0, 180);
+        Assert.True(TangramChcekCollisionUtils.checkOutSideEdge(piece));
     }
 
     [Fact]
