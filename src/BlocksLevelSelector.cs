@@ -162,6 +162,7 @@ public class BlocksLevelSelector : MonoBehaviour {
 	public void showToast(string msg){
 		toast.text = msg;
 		// Clears the message after two seconds by method name, so renaming cancelToast stops it.
+		CancelInvoke ("cancelToast");
 		Invoke ("cancelToast", 2);
 		
 	}

@@ -103,9 +103,12 @@ public class TangramGuideManager : MonoBehaviour
         // controllers.Count.
         currentIndex++;
 
-        if (!isInGuideLevel() || currentIndex >= controllers.Count || isSkipNewbie)
+        if (!isInGuideLevel() || isSkipNewbie)
             return;
 
+        // After the last piece generatePieceAnim only clears the outline, so its flash ends here.
+        if (currentIndex >= controllers.Count && shineSequence != null)
+            shineSequence.Kill();
         generatePieceAnim();
     }
 

@@ -265,8 +265,9 @@ public class TangramLevelGenerator2 : MonoBehaviour
     public void showToast(string msg)
     {
         toast.text = msg;
-        // Each toast schedules its own clear after 3 s. An earlier pending clear can therefore
-        // wipe a newer message early.
+        // Each toast clears 3 s after it is shown; a clear still pending from an earlier toast is
+        // dropped, so it cannot wipe this one early.
+        CancelInvoke("cancelToast");
         Invoke("cancelToast", 3f);
     }
 
@@ -286,12 +287,17 @@ public class TangramLevelGenerator2 : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads the cell count typed into cellCountView. Non-numeric text throws FormatException,
-    /// which is not caught here.
+    /// Reads the cell count typed into cellCountView. Empty or non-numeric text leaves the grid as
+    /// it is and shows a toast.
     /// </summary>
     public void setCellCount()
     {
-        int count = int.Parse(cellCountView.text);
+        int count;
+        if (!int.TryParse(cellCountView.text, out count))
+        {
+            showToast("设置失败");
+            return;
+        }
         TangramAreaUtils.CELL_COUNT = count;
         
         init();

@@ -128,6 +128,7 @@ public class TangramLevelSelector : MonoBehaviour
     public void showToast(string msg)
     {
         toast.text = msg;
+        CancelInvoke("cancelToast");
         Invoke("cancelToast", 2);
     }
 

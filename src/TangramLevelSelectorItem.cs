@@ -49,10 +49,12 @@ public class TangramLevelSelectorItem : MonoBehaviour
         }
 
         // Thumbnail outlines from the previous binding are unparented and destroyed first, so a
-        // reused cell never shows two levels' pieces at once.
+        // reused cell never shows two levels' pieces at once; the material each one got its own
+        // copy of when coloured goes with it.
         for (int i = 0; i < gameObjs.Count; i++)
         {
             gameObjs[i].transform.SetParent(null);
+            Destroy(gameObjs[i].GetComponent<LineRenderer>().material);
             Destroy(gameObjs[i]);
         }
         gameObjs.Clear();

@@ -307,6 +307,11 @@ namespace UnityEngine
             invokes.Add(new Inv { owner = owner, name = name, at = Time.clock + time });
         }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string name)
+        {
+            invokes.RemoveAll(i => i.owner == (object)owner && i.name == name);
+        }
+
         static void RunInvokes()
         {
             foreach (var i in invokes.Where(i => i.at <= Time.clock + 1e-6).OrderBy(i => i.at).ToArray())

@@ -18,6 +18,7 @@ namespace UnityEngine
         public void StopAllCoroutines() { EngineHost.StopRoutines(this, null); }
 
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
+        public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
 
     }
 }
