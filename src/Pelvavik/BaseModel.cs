@@ -178,7 +178,7 @@ namespace Pelvavik
 
         [JsonIgnore]
         [ProtoIgnore]
-        public string Name => Names.TryGet(MonoSingleton<LanguagesManager>.Instance.GetLanguageType(MonoSingleton<LanguagesManager>.Instance.LanguageType).ToString() , Names["en"]);
+        public string Name => Names.TryGet(MonoSingleton<LanguagesManager>.Instance.GetLanguageType(MonoSingleton<LanguagesManager>.Instance.LanguageType).ToString()) ?? Names["en"];
 
         public string GetEnName()
         {

@@ -101,7 +101,7 @@ namespace Pelvavik
             }
 
             List<ResponseGameInfo> gameList = null;
-            if (Singleton<GameConfig>.Instance.CacheGames != null && Singleton<GameConfig>.Instance.ResGames != null)
+            if (Singleton<GameConfig>.Instance.CacheGames != null && Singleton<GameConfig>.Instance._resGames != null)
             {
                 // The higher version wins. On a tie, the bundled list is used.
                 gameList = Singleton<GameConfig>.Instance.ResGames.Version >= Singleton<GameConfig>.Instance.CacheGames.Version ? Singleton<GameConfig>.Instance.ResGames.games : Singleton<GameConfig>.Instance.CacheGames.games;
@@ -110,7 +110,7 @@ namespace Pelvavik
             {
                 gameList = Singleton<GameConfig>.Instance.ResGames.games;
             }
-            else if (Singleton<GameConfig>.Instance.ResGames == null)
+            else if (Singleton<GameConfig>.Instance._resGames == null)
             {
                 gameList = Singleton<GameConfig>.Instance.CacheGames.games;
             }
@@ -284,9 +284,9 @@ namespace Pelvavik
                 catch (Exception ex)
                 {
                     LogUtil.LogError("ex:" + ex + "  " + resultStr);
-                    // The rethrow lands in GetSectionStr's catch, so the resource fallback is
-                    // skipped for this call.
-                    throw;
+                    // An unreadable cache file gives an empty string, so GetSectionStr falls back
+                    // to the bundled resource.
+                    return string.Empty;
                 }
             }
 
@@ -335,6 +335,7 @@ namespace Pelvavik
                 catch (Exception ex)
                 {
                     LogUtil.LogError("ex:" + ex + "  " + sectionRaw);
+                    sectionRaw = string.Empty;
                 }
                 return sectionRaw;
             }

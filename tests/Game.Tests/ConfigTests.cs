@@ -82,6 +82,21 @@ public class ConfigTests
             Assert.Equal(0, GameConfig.GetSectionsCount(GameType.FLOW));
             Assert.Equal("UNKNOWN", GameConfig.GetLocalDisplayName(GameType.FLOW));
         });
+
+        // A section named only in the player's language takes that name.
+        var languages = MonoSingleton<LanguagesManager>.Instance;
+        enLanguage language = languages.GetLanguageType(languages.LanguageType);
+        languages.SetLanguage(enLanguage.zh);
+        try
+        {
+            var section = new ResponseSection();
+            section.Names["zh"] = "关卡";
+            Assert.Equal("关卡", section.Name);
+        }
+        finally
+        {
+            languages.SetLanguage(language);
+        }
     }
 
     [Fact]
@@ -143,6 +158,18 @@ public class ConfigTests
         string bundled = GameConfig.GetSectionStr(GameType.BLOCKS, 1);
         Assert.StartsWith("{\"list\":[", bundled);
         Assert.EndsWith("}", bundled);
+
+        // A cache file that does not decode gives way to the bundled one.
+        string broken = PathHelper.GetCacheFullNameFromUrl(GameConfig.GetSection(GameType.BLOCKS, 1).Url);
+        File.WriteAllText(broken, "not base64");
+        try
+        {
+            Assert.Equal(bundled, GameConfig.GetSectionStr(GameType.BLOCKS, 1));
+        }
+        finally
+        {
+            File.Delete(broken);
+        }
     }
 
     [Fact]
