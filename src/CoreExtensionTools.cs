@@ -35,6 +35,11 @@ public class UnityMainThreadDispatcher : BaseMonoSingleton<UnityMainThreadDispat
 	{
 	}
 
+	protected override void onAwake()
+	{
+		_instance = this;
+	}
+
 	public static void EnqueueAction(Action action)
 	{
 		lock (_executionQueue)

@@ -16,7 +16,7 @@ public class Pair<T1, T2>
         {
             return false;
         }
-        return t1.Equals(p2.t1) && t2.Equals(p2.t2);
+        return System.Collections.Generic.EqualityComparer<T1>.Default.Equals(t1, p2.t1) && System.Collections.Generic.EqualityComparer<T2>.Default.Equals(t2, p2.t2);
     }
 
     public override int GetHashCode()

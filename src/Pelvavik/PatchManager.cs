@@ -46,7 +46,7 @@ namespace Pelvavik
            "http://test.puzzle-service.example/api/puzzlebox/settings_v3?platform={0}&did={1}&version={2}&time=" +
            DateTime.Now.ToUnixTime();
         public static string OnlineServerconfigUrl =
-            "http://www.puzzle-service.example/api/puzzlebox/settings_v3?platform={0}&did={1}&version=2&time=" +
+            "http://www.puzzle-service.example/api/puzzlebox/settings_v3?platform={0}&did={1}&version={2}&time=" +
             DateTime.Now.ToUnixTime();
 
         private string errorMsg = string.Empty;
@@ -218,7 +218,9 @@ namespace Pelvavik
                 var response = JsonHelper.DeserializeObject<ResponseData>(res);
                 if (response == null || !response.Code.Equals(200))
                 {
-                    LogUtil.LogError(string.Format("[TestInfo]server error:onGameConfigResponseSuccess:{0}-{1}",response == null,response.Code));
+                    LogUtil.LogError(string.Format("[TestInfo]server error:onGameConfigResponseSuccess:{0}-{1}",response == null,response?.Code));
+                    mHttpErrorCount++;
+                    errorMsg = ErrorServerError;
                     return;
                 }
 
@@ -413,6 +415,10 @@ namespace Pelvavik
                 var count = downLoadList.RemoveAll(s => s.ResponseSection.Url == url); //移除已下载的列表
                 if (count > 0)
                 {
+                    if (timeOutCoroutine != null)
+                    {
+                        timeOutCall(4, ErrorTimeout2);//每下载完一个文件重新计时
+                    }
                     if (downLoadCount > 0)
                     {
 						LauncherView.SetProgress((downLoadCount - downLoadList.Count) + "/" + downLoadCount,

@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using Pelvavik;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,6 +37,8 @@ public class StartTests
     public void StartWithTheServerDownloadsTheNewSectionWhichThenPlays()
     {
         GameRun.Home();
+        // the dispatcher that the patch's callbacks ran through is there
+        Assert.True(UnityMainThreadDispatcher.Exists());
         Assert.True(File.Exists(Path.Combine(GameRun.DataPath, "Data", "tangram_3.txt")));
         Assert.Equal(new[] { 1, 2, 3, 4 }, GameConfig.GetSections(GameType.TANGRAM).Select(s => s.Id));
 
@@ -66,12 +72,16 @@ public class StartTests
         string data = NewDataFolder();
         GameRun.Program(data, false);
         string catalogue = Path.Combine(data, "Data", "pb_game.data");
+        // the first start sent the bundled settings version and was given the server's settings
+        string settings = Path.Combine(data, "Data", "pb_data.data");
         var old = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         File.SetLastWriteTimeUtc(catalogue, old);
+        File.SetLastWriteTimeUtc(settings, old);
         string output = GameRun.Program(data, false, "call PatchManager.get_EnPatchState", "show");
         Assert.Contains("Success", output);
         Assert.Contains("TANGRAM/sectionDes: 0 / 4", output);
         Assert.Equal(old, File.GetLastWriteTimeUtc(catalogue));
+        Assert.Equal(old, File.GetLastWriteTimeUtc(settings));
         Directory.Delete(data, true);
     }
 
@@ -82,11 +92,51 @@ public class StartTests
         var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         silent.Start();
         string data = NewDataFolder();
-        string output = GameRun.Program(data, false, "http://" + silent.LocalEndpoint, new[] { "frames 60", "call PatchManager.get_PatchReason", "show" });
+        string address = "http://" + silent.LocalEndpoint;
+        string output = GameRun.Program(data, false, address, new[] { "frames 60", "call PatchManager.get_PatchReason", "show" });
         silent.Stop();
         Assert.Contains(PatchManager.ErrorTimeout1, output.Split('\n').Select(l => l.Trim()));
         Assert.Contains("scene: Home", output);
         Assert.Contains("TANGRAM/sectionDes: 0 / 3", output);
+        Directory.Delete(data, true);
+
+        // a slow server, with three new section files that come 2 s apart: the launch waits for
+        // them all, as each comes within 4 s of the one before
+        string served = Path.Combine(AppContext.BaseDirectory, "GameServer", "data");
+        var config = JObject.Parse(File.ReadAllText(Path.Combine(served, "gameconfig.json")));
+        var sections = (JArray)config["data"]["games"][0]["sections"];
+        foreach (int id in new[] { 5, 6 })
+        {
+            var section = (JObject)sections[2].DeepClone();
+            section["id"] = id;
+            section["url"] = "http://www.puzzle-service.example/sections/tangram_" + id + ".txt";
+            sections.Add(section);
+        }
+        var delays = new Dictionary<string, int> { { "tangram_3.txt", 2000 }, { "tangram_5.txt", 4000 }, { "tangram_6.txt", 6000 } };
+        var slow = new HttpListener();
+        slow.Prefixes.Add(address + "/");
+        slow.Start();
+        Task.Run(async () =>
+        {
+            while (slow.IsListening)
+            {
+                var ctx = await slow.GetContextAsync();
+                string name = Path.GetFileName(ctx.Request.Url.AbsolutePath);
+                _ = Task.Run(async () =>
+                {
+                    await Task.Delay(delays.GetValueOrDefault(name));
+                    byte[] body = name == "gameconfig" ? Encoding.UTF8.GetBytes(config.ToString())
+                        : File.ReadAllBytes(name == "settings_v3" ? Path.Combine(served, "settings_v3.json") : Path.Combine(served, "sections", "tangram_3.txt"));
+                    ctx.Response.OutputStream.Write(body, 0, body.Length);
+                    ctx.Response.Close();
+                });
+            }
+        });
+        data = NewDataFolder();
+        output = GameRun.Program(data, false, address, new[] { "frames 240", "call PatchManager.get_EnPatchState", "show" });
+        slow.Close();
+        Assert.Contains("Success", output.Split('\n').Select(l => l.Trim()));
+        Assert.Contains("TANGRAM/sectionDes: 0 / 6", output);
         Directory.Delete(data, true);
     }
 
