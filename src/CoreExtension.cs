@@ -397,7 +397,7 @@ public static class CoreExtension
     /// <summary>
     /// Pads to two digits. Negative values show as "00".
     /// </summary>
-    static string VampZero(int value)
+    static string PadZero(int value)
     {
         if (value < 0)
         {
@@ -414,7 +414,7 @@ public static class CoreExtension
     {
         // Only the hour component is used, so whole days are dropped: 1 day 2 hours prints
         // "02:..".
-        return string.Format("{0}:{1}:{2}", VampZero(timeSpan.Hours), VampZero(timeSpan.Minutes), VampZero(timeSpan.Seconds));
+        return string.Format("{0}:{1}:{2}", PadZero(timeSpan.Hours), PadZero(timeSpan.Minutes), PadZero(timeSpan.Seconds));
     }
 
     public static long ToUnixTime(this System.DateTime date)
@@ -436,7 +436,7 @@ public static class CoreExtension
     /// Within the same year, the result is whole calendar days by DayOfYear. Across years, it is
     /// exact fractional days. If d2 is in an earlier year, the result is 0.
     /// </summary>
-    public static double GetToTatalDays(this System.DateTime d2, System.DateTime d1)
+    public static double GetTotalDays(this System.DateTime d2, System.DateTime d1)
     {
         if (d2.Year - d1.Year > 0)
         {

@@ -36,7 +36,7 @@ public class DiscountLogic : BaseMonoSingleton<DiscountLogic>, IDiaplayDialog
         }
         // Shown today means less than one whole day since the last showing, not the same calendar
         // date.
-        if (CoreExtension.GetToTatalDays(System.DateTime.Now, HPrefs.GetValue<System.DateTime>("PUZZLEBOX_LAST_DISCOUNTVIEW_SHOWTIME",System.DateTime.Now.AddDays(-1))) >= 1)
+        if (CoreExtension.GetTotalDays(System.DateTime.Now, HPrefs.GetValue<System.DateTime>("PUZZLEBOX_LAST_DISCOUNTVIEW_SHOWTIME",System.DateTime.Now.AddDays(-1))) >= 1)
         {
             return false;
         }

@@ -62,7 +62,7 @@ public class PlayerActiveData
 
         for (int current = newOne.Count - 1; current > 0; current--)
         {
-            double totalDays = CoreExtension.GetToTatalDays(newOne[current].dateTime, newOne[current - 1].dateTime);
+            double totalDays = CoreExtension.GetTotalDays(newOne[current].dateTime, newOne[current - 1].dateTime);
             if (totalDays > 1 || totalDays < 0 )
             {
                 if (minIndex < current)
@@ -121,7 +121,7 @@ public class PlayerActiveData
         clearLevelsHistoryForTimeError();
         // A difference above 1 day, or a negative one, resets the streak to 1. Exactly 1 day
         // increments it. Zero leaves it unchanged and skips the save.
-        double days = CoreExtension.GetToTatalDays(DateTime.Now, LastOnlineTime);
+        double days = CoreExtension.GetTotalDays(DateTime.Now, LastOnlineTime);
         if (days > 1)
         {
             this.LastOnlineTime = DateTime.Now;
