@@ -64,7 +64,7 @@ public class ConfigVersion
         }
         _isInitialized = true;
 
-        byte[] bytes = ResourceLoader.Instance.LoadConfigFromChache(FileName);
+        byte[] bytes = ResourceLoader.Instance.LoadConfigFromCache(FileName);
         byte[] bytesRes = ResourceLoader.Instance.LoadConfigFromResource(FileName);
         // A missing or empty cache file means there is nothing to invalidate.
         if (bytes == null || bytes.Length <= 0)

@@ -29,7 +29,7 @@ public class InnerSectionFileList
         return this;
     }
 
-    public bool ExitsFile(string fileName)
+    public bool ExistsFile(string fileName)
     {
         return fileNames.Contains(fileName);
     }

@@ -38,7 +38,7 @@ public static class PathHelper
         get { return Path.Combine(RES_DATA_PATH, PB_DATA_FILENAME + ".bytes"); }
     }
 
-    public static string PB_RES_GAME_FILENAME_WITHEXTENSION
+    public static string PB_RES_GAME_FILEPATH_WITHEXTENSION
     {
         get { return Path.Combine(RES_DATA_PATH, PB_GAME_FILENAME + ".bytes"); }
     }

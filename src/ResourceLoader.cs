@@ -9,7 +9,7 @@ public class ResourceLoader : MonoSingleton<ResourceLoader>
 {
     public byte[] LoadConfig(string name)
     {
-        byte[] bytes = LoadConfigFromChache(name);
+        byte[] bytes = LoadConfigFromCache(name);
         if (bytes == null || bytes.Length <= 0)
         {
             bytes = LoadConfigFromResource(name);
@@ -17,7 +17,7 @@ public class ResourceLoader : MonoSingleton<ResourceLoader>
         return bytes;
     }
 
-    public byte[] LoadConfigFromChache(string name)
+    public byte[] LoadConfigFromCache(string name)
     {
         string path = PathHelper.GetCacheConfigFullName(name);
         return File.Exists(path) ? File.ReadAllBytes(path) : null;

@@ -318,7 +318,7 @@ namespace Pelvavik
                             string url = section.Url;
                             
                             var fileName = PathHelper.GetFileNameFromUrl(url); 
-                            bool includeInFile = mInnerSectionFileList.ExitsFile(fileName);
+                            bool includeInFile = mInnerSectionFileList.ExistsFile(fileName);
 
                             if (Application.isEditor)
                             {
@@ -500,7 +500,7 @@ namespace Pelvavik
                     var objectInBytes = ProtobufHelper.SerializeObject(mTempGameConfig);
                     if (Application.isEditor)
                     {
-                        FileHelper.WriteAllBytes(PathHelper.PB_RES_GAME_FILENAME_WITHEXTENSION, objectInBytes);
+                        FileHelper.WriteAllBytes(PathHelper.PB_RES_GAME_FILEPATH_WITHEXTENSION, objectInBytes);
                         // 编辑器下，缓存默认sectionlist
                         mInnerSectionFileList.Save(mTempGameConfig);
                     }
