@@ -73,13 +73,13 @@ public class GameLevelData
             {
                 continue;
             }
-            List<GameSectionData>.Enumerator enumerator2 = current.gameSections.GetEnumerator();
-            while (enumerator2.MoveNext())
+            List<GameSectionData>.Enumerator sectionEnumerator = current.gameSections.GetEnumerator();
+            while (sectionEnumerator.MoveNext())
             {
-                GameSectionData current2 = enumerator2.Current;
-                if (GameConfig.IsValidSectionId(current.eGameType, current2.Id))
+                GameSectionData sectionData = sectionEnumerator.Current;
+                if (GameConfig.IsValidSectionId(current.eGameType, sectionData.Id))
                 {
-                    num += current2.GetCompletedLevelCount();
+                    num += sectionData.GetCompletedLevelCount();
                 }
             }
         }
@@ -93,19 +93,19 @@ public class GameLevelData
     /// <returns></returns>
     public int GetAllCompletedLevelsCount(GameType gameType)
     {
-        var gameTypeSession = mLevelProgress.FindAll(s => s.eGameType == gameType);
-        int leveCount = 0;
-        foreach (var item in gameTypeSession)
+        var gameTypeSections = mLevelProgress.FindAll(s => s.eGameType == gameType);
+        int levelCount = 0;
+        foreach (var item in gameTypeSections)
         {
             foreach (var child in item.gameSections)
             {
                 if (GameConfig.GetSection(gameType, child.Id) !=null)
                 {
-                    leveCount += child.GetCompletedLevelCount();
+                    levelCount += child.GetCompletedLevelCount();
                 }
             }
         }
-        return leveCount;
+        return levelCount;
     }
 
     /// <summary>
@@ -115,19 +115,19 @@ public class GameLevelData
     /// <returns></returns>
     public int GetAllPreviewCompletedLevelsCount(GameType gameType)
     {
-        var gameTypeSession = mLevelProgress.FindAll(s => s.eGameType == gameType);
-        int leveCount = 0;
-        foreach (var item in gameTypeSession)
+        var gameTypeSections = mLevelProgress.FindAll(s => s.eGameType == gameType);
+        int levelCount = 0;
+        foreach (var item in gameTypeSections)
         {
             foreach (var child in item.gameSections)
             {
                 if (GameConfig.GetSection(gameType, child.Id) != null)
                 {
-                    leveCount += child.GetPreviewLevelsCount();
+                    levelCount += child.GetPreviewLevelsCount();
                 }
             }
         }
-        return leveCount;
+        return levelCount;
     }
 
 

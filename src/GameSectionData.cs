@@ -52,12 +52,12 @@ public class GameSectionData : baseStringData
     {
         // The value only moves forward; an equal or lower id is ignored and returns false. The
         // completed count is id + 1, so a last id of 4 means 5 levels.
-        bool final = this.LastCompletedLevelId < id;
-        if (final)
+        bool raised = this.LastCompletedLevelId < id;
+        if (raised)
         {
             this.LastCompletedLevelId = id;
         }
-        if (final)
+        if (raised)
         {
             // PreviewLevels is not serialized. It holds the ids raised since this object was
             // created, without duplicates.
@@ -66,7 +66,7 @@ public class GameSectionData : baseStringData
                 this.PreviewLevels.Add(id);
             }
         }
-        return final;
+        return raised;
     }
 
     public int GetCompletedLevelCount()
