@@ -118,8 +118,7 @@ public class ConfigVersion
 
             if (bytes != null && bytes.Length > 0)
             {
-                string str = System.Text.Encoding.UTF8.GetString(bytes);
-                cv = StringToConfigVersion(str);
+                cv = StringToConfigVersion(System.Text.Encoding.UTF8.GetString(bytes));
             }
         }
         catch (Exception e)

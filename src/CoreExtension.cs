@@ -419,8 +419,7 @@ public static class CoreExtension
 
     public static long ToUnixTime(this System.DateTime date)
     {
-        long unix = (date.ToUniversalTime().Ticks - 621355968000000000L) / 10000000L;//除以一千万转成秒
-        return unix;
+        return (date.ToUniversalTime().Ticks - 621355968000000000L) / 10000000L;//除以一千万转成秒
     }
 
 
@@ -428,8 +427,7 @@ public static class CoreExtension
     {
         // The epoch is taken as local midnight, so the result is in local time.
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 1970-1-1 12:00
-        System.DateTime dt = startTime.AddSeconds(Convert.ToDouble(unix));
-        return dt;
+        return startTime.AddSeconds(unix);
     }
 
     /// <summary>

@@ -67,7 +67,6 @@ public class GameProgressInfo : MonoBehaviour {
     private static List<int> GetAllCompletedSectionIndexs(GameType gameType) {
         List<int> completedSectionIndexes = new List<int>();
         List<GameSectionsData> gameSectionsDatas = GameData.Instance.mGameLevelData.mLevelProgress.FindAll(s => s.eGameType == gameType);
-        int index = 0;
         foreach (GameSectionsData gameSectionsData in gameSectionsDatas) {
             for (int j = 0; j < gameSectionsData.gameSections.Count; j++) {
                 GameSectionData section = gameSectionsData.gameSections[j];

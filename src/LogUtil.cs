@@ -8,7 +8,7 @@ public class LogUtil
     private static bool showLog;
     static LogUtil()
     {
-        showLog = ((PlayerPrefs.GetInt("test_log", 0) == 1) || File.Exists(Path.Combine(Application.persistentDataPath, "log.bin")) ? true : false);
+        showLog = ((PlayerPrefs.GetInt("test_log", 0) == 1) || File.Exists(Path.Combine(Application.persistentDataPath, "log.bin")));
     }
     public static bool isLogOn
     {

@@ -19,7 +19,7 @@ public class PlayerInfoUI : MonoBehaviour
         // The bar's maximum is the value looked up for the next level (Level + 1), so Exp fills
         // toward that level.
         sliderPlayerExp.maxValue = MonoSingleton<ServerConfig>.GetInstance().ServerData.userLevel.GetLevelExp(GameData.GetPlayerData().Level + 1);
-        sliderPlayerExp.value = (float)GameData.GetPlayerData().Exp;
+        sliderPlayerExp.value = GameData.GetPlayerData().Exp;
         txtLevel.text = string.Format("LV.{0}", playerData.Level);
         txtCoin.text = string.Format("{0}", playerData.Coin);
     }

@@ -95,7 +95,7 @@ namespace Pelvavik
                     return false;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
