@@ -357,10 +357,10 @@ namespace Pelvavik
                 return 0;
             }
             int count = 0;
-            foreach (var lsection in gameInfo.Sections)
+            foreach (var section in gameInfo.Sections)
             {
                 // The total is the sum of every section's Count.
-                count += lsection.Count;
+                count += section.Count;
             }
 
             return count;
@@ -380,11 +380,11 @@ namespace Pelvavik
                 return 0;
             }
 
-            foreach (var lsection in gameInfo.Sections)
+            foreach (var section in gameInfo.Sections)
             {
-                if (lsection.Id == sectionId)
+                if (section.Id == sectionId)
                 {
-                    return lsection.Count;
+                    return section.Count;
                 }
             }
 

@@ -347,10 +347,10 @@ namespace Pelvavik
                     if (downLoadList.Count > 0)
                     {
                         downLoadCount = downLoadList.Count;
-                        foreach (var v in downLoadList)
+                        foreach (var task in downLoadList)
                         {
                             MonoSingleton<DownLoadManager>.Instance.AddDownLoad(
-                                v.ResponseSection.Url,
+                                task.ResponseSection.Url,
                                 OnDownLoadSectionFileSuccess, OnDownLoadSectionFileFailured);
                         }
                     }
@@ -382,13 +382,13 @@ namespace Pelvavik
             }
             try
             {
-                var v = downLoadList.Find(s => s.ResponseSection.Url == url);
-                if (v != null)
+                var task = downLoadList.Find(s => s.ResponseSection.Url == url);
+                if (task != null)
                 {
                     var body = www.text;
                     if (Application.isEditor)
                     {
-                        var path = PathHelper.GetResFullNameFromUrl(v.ResponseSection.Url);
+                        var path = PathHelper.GetResFullNameFromUrl(task.ResponseSection.Url);
                         if (!File.Exists(path))
                         {
                             if (UseLog)
@@ -400,7 +400,7 @@ namespace Pelvavik
                     }
                     else
                     {
-                        var path = PathHelper.GetCacheFullNameFromUrl(v.ResponseSection.Url);
+                        var path = PathHelper.GetCacheFullNameFromUrl(task.ResponseSection.Url);
                         if (!File.Exists(path))
                         {
                             if (UseLog)
