@@ -397,7 +397,7 @@ public static class CoreExtension
     /// <summary>
     /// Pads to two digits. Negative values show as "00".
     /// </summary>
-    static string VampZero(int value)
+    static string PadZero(int value)
     {
         if (value < 0)
         {
@@ -414,13 +414,12 @@ public static class CoreExtension
     {
         // Only the hour component is used, so whole days are dropped: 1 day 2 hours prints
         // "02:..".
-        return string.Format("{0}:{1}:{2}", VampZero(timeSpan.Hours), VampZero(timeSpan.Minutes), VampZero(timeSpan.Seconds));
+        return string.Format("{0}:{1}:{2}", PadZero(timeSpan.Hours), PadZero(timeSpan.Minutes), PadZero(timeSpan.Seconds));
     }
 
     public static long ToUnixTime(this System.DateTime date)
     {
-        long unix = (date.ToUniversalTime().Ticks - 621355968000000000L) / 10000000L;//除以一千万转成秒
-        return unix;
+        return (date.ToUniversalTime().Ticks - 621355968000000000L) / 10000000L;//除以一千万转成秒
     }
 
 
@@ -428,15 +427,14 @@ public static class CoreExtension
     {
         // The epoch is taken as local midnight, so the result is in local time.
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 1970-1-1 12:00
-        System.DateTime dt = startTime.AddSeconds(Convert.ToDouble(unix));
-        return dt;
+        return startTime.AddSeconds(unix);
     }
 
     /// <summary>
     /// Within the same year, the result is whole calendar days by DayOfYear. Across years, it is
     /// exact fractional days. If d2 is in an earlier year, the result is 0.
     /// </summary>
-    public static double GetToTatalDays(this System.DateTime d2, System.DateTime d1)
+    public static double GetTotalDays(this System.DateTime d2, System.DateTime d1)
     {
         if (d2.Year - d1.Year > 0)
         {

@@ -318,7 +318,7 @@ namespace Pelvavik
                             string url = section.Url;
                             
                             var fileName = PathHelper.GetFileNameFromUrl(url); 
-                            bool includeInFile = mInnerSectionFileList.ExitsFile(fileName);
+                            bool includeInFile = mInnerSectionFileList.ExistsFile(fileName);
 
                             if (Application.isEditor)
                             {
@@ -347,10 +347,10 @@ namespace Pelvavik
                     if (downLoadList.Count > 0)
                     {
                         downLoadCount = downLoadList.Count;
-                        foreach (var v in downLoadList)
+                        foreach (var task in downLoadList)
                         {
                             MonoSingleton<DownLoadManager>.Instance.AddDownLoad(
-                                v.ResponseSection.Url,
+                                task.ResponseSection.Url,
                                 OnDownLoadSectionFileSuccess, OnDownLoadSectionFileFailured);
                         }
                     }
@@ -382,13 +382,13 @@ namespace Pelvavik
             }
             try
             {
-                var v = downLoadList.Find(s => s.ResponseSection.Url == url);
-                if (v != null)
+                var task = downLoadList.Find(s => s.ResponseSection.Url == url);
+                if (task != null)
                 {
                     var body = www.text;
                     if (Application.isEditor)
                     {
-                        var path = PathHelper.GetResFullNameFromUrl(v.ResponseSection.Url);
+                        var path = PathHelper.GetResFullNameFromUrl(task.ResponseSection.Url);
                         if (!File.Exists(path))
                         {
                             if (UseLog)
@@ -400,7 +400,7 @@ namespace Pelvavik
                     }
                     else
                     {
-                        var path = PathHelper.GetCacheFullNameFromUrl(v.ResponseSection.Url);
+                        var path = PathHelper.GetCacheFullNameFromUrl(task.ResponseSection.Url);
                         if (!File.Exists(path))
                         {
                             if (UseLog)
@@ -500,7 +500,7 @@ namespace Pelvavik
                     var objectInBytes = ProtobufHelper.SerializeObject(mTempGameConfig);
                     if (Application.isEditor)
                     {
-                        FileHelper.WriteAllBytes(PathHelper.PB_RES_GAME_FILENAME_WITHEXTENSION, objectInBytes);
+                        FileHelper.WriteAllBytes(PathHelper.PB_RES_GAME_FILEPATH_WITHEXTENSION, objectInBytes);
                         // 编辑器下，缓存默认sectionlist
                         mInnerSectionFileList.Save(mTempGameConfig);
                     }
