@@ -17,9 +17,9 @@ public class UpArpuAdsController1 : AdsControllerBase
     
     private const float retryTimeInterval = 30f;
 
-    List<string> isLoadingInterstitial1  = new List<string>();
+    List<string> loadingInterstitialIds = new List<string>();
 
-    Dictionary<string,Timer> interstitialTimer1 = new Dictionary<string, Timer>();
+    Dictionary<string,Timer> interstitialTimers = new Dictionary<string, Timer>();
     
     private bool isLoadingRewardVideo;
 
@@ -73,26 +73,26 @@ public class UpArpuAdsController1 : AdsControllerBase
     public override void loadInterstitial(string unitID = "")
     {
         string id = unitID == string.Empty? interstitialID:unitID;
-        if (isLoadingInterstitial1.Contains(id))
+        if (loadingInterstitialIds.Contains(id))
         {
             Debug.LogError("dev uparpu 插页请求id-"+id+ "正在请求，该请求跳过");
             return;
         }
 
-        if (interstitialTimer1.ContainsKey(id))
+        if (interstitialTimers.ContainsKey(id))
         {
-            interstitialTimer1[id].Cancel();
-            interstitialTimer1.Remove(id);
+            interstitialTimers[id].Cancel();
+            interstitialTimers.Remove(id);
         }
 
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             Timer t = Timer.Register(retryTimeInterval, () => { loadInterstitial(id); });
-            interstitialTimer1.Add(id,t);
+            interstitialTimers.Add(id,t);
             return;
         }
 
-        isLoadingInterstitial1.Add(id);
+        loadingInterstitialIds.Add(id);
         if (interstitialListener == null)
         {
             interstitialListener = new InterstitialListener();
@@ -237,21 +237,21 @@ public class UpArpuAdsController1 : AdsControllerBase
     {
         public void onInterstitialAdLoad(string unitId)
         {
-            instance.isLoadingInterstitial1.Remove(unitId);
+            instance.loadingInterstitialIds.Remove(unitId);
             Debug.LogError("dev uparpu Interstitial loaded:" + unitId);
         }
 
         public void onInterstitialAdLoadFail(string unitId, string code, string message)
         {
             Debug.LogError("dev uparpu Interstitial failed to load: " + message+"   ads id="+unitId);
-            instance.isLoadingInterstitial1.Remove(unitId);
+            instance.loadingInterstitialIds.Remove(unitId);
 
             Timer t = Timer.Register(retryTimeInterval, () => { instance.loadInterstitial(unitId); });
-            if (instance.interstitialTimer1.ContainsKey(unitId))
+            if (instance.interstitialTimers.ContainsKey(unitId))
             {
-                instance.interstitialTimer1.Remove(unitId);
+                instance.interstitialTimers.Remove(unitId);
             }
-            instance.interstitialTimer1.Add(unitId,t);
+            instance.interstitialTimers.Add(unitId,t);
         }
 
         public void onInterstitialAdClose(string unitId)
