@@ -19,18 +19,18 @@ public class AdsManager : MonoBehaviour {
     private void Awake()
     {
         adsController = AdsControllerBase.getAdsController();
-        adsController.onInterstitialClosed += onInterstitialClose1;
-        adsController.onRewardVideoClose += onRewardVideoClose1;
-        adsController.onRewardVideoComplete += onRewardVideoComplete1;
-        adsController.onRewardVideoLoaded += onRewardVideoLoaded1;
+        adsController.onInterstitialClosed += onControllerInterstitialClosed;
+        adsController.onRewardVideoClose += onControllerRewardVideoClose;
+        adsController.onRewardVideoComplete += onControllerRewardVideoComplete;
+        adsController.onRewardVideoLoaded += onControllerRewardVideoLoaded;
     }
 
     private void onDestory()
     {
-        adsController.onInterstitialClosed -= onInterstitialClose1;
-        adsController.onRewardVideoClose -= onRewardVideoClose1;
-        adsController.onRewardVideoComplete -= onRewardVideoComplete1;
-        adsController.onRewardVideoLoaded -= onRewardVideoLoaded1;
+        adsController.onInterstitialClosed -= onControllerInterstitialClosed;
+        adsController.onRewardVideoClose -= onControllerRewardVideoClose;
+        adsController.onRewardVideoComplete -= onControllerRewardVideoComplete;
+        adsController.onRewardVideoLoaded -= onControllerRewardVideoLoaded;
     }
 
     // Use this for initialization
@@ -209,7 +209,7 @@ public class AdsManager : MonoBehaviour {
         
     }
     
-    private void onInterstitialClose1()
+    private void onControllerInterstitialClosed()
     {
         unPauseFromAds = true;
        
@@ -224,7 +224,7 @@ public class AdsManager : MonoBehaviour {
         });
     }
 
-    private void onRewardVideoClose1()
+    private void onControllerRewardVideoClose()
     {
         Timer.Register(3, () => { unPauseFromAds = false; },null,false,true,this);
         if (rewarded)
@@ -248,13 +248,13 @@ public class AdsManager : MonoBehaviour {
         });
     }
 
-    private void onRewardVideoComplete1()
+    private void onControllerRewardVideoComplete()
     {
         unPauseFromAds = true;
         rewarded = true;
     }
 
-    private void onRewardVideoLoaded1()
+    private void onControllerRewardVideoLoaded()
     {
 
         if (onRewardVideoLoaded != null)
