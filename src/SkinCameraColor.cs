@@ -11,7 +11,7 @@ public class SkinCameraColor : MonoBehaviour
 	public static Dictionary<string, Color> normalColors = new Dictionary<string, Color>();
 	public static Dictionary<string, Color> nightColors = new Dictionary<string, Color>();
 
-	private Camera mImage;
+	private Camera mCamera;
 	public string colorKey;
 	/// <summary>
 	/// colorKey must exist in both tables, or UpdateColor throws KeyNotFoundException when that
@@ -29,12 +29,12 @@ public class SkinCameraColor : MonoBehaviour
 			{"BIG_BG", ColorUtil.HexToColor("26304bff")},
 		};
 	}
-	public Camera MImage
+	public Camera MCamera
 	{
 		get
 		{
-			if (!mImage) { mImage = GetComponent<Camera>(); }
-			return mImage;
+			if (!mCamera) { mCamera = GetComponent<Camera>(); }
+			return mCamera;
 		}
 	}
 
@@ -78,11 +78,11 @@ public class SkinCameraColor : MonoBehaviour
 		if (!isNightColor)
 		{
 
-			MImage.backgroundColor = normalColors[colorKey];
+			MCamera.backgroundColor = normalColors[colorKey];
 		}
 		else
 		{
-			MImage.backgroundColor = nightColors[colorKey];
+			MCamera.backgroundColor = nightColors[colorKey];
 		}
 	}
 
