@@ -3,11 +3,11 @@ using Pelvavik;
 using System;
 
 public class VideoLoadingContext : BaseContext {
-    public Action onVideClosed;
+    public Action onVideoClosed;
 
-    public VideoLoadingContext(Action onVideClosed) : base(UIType.VideoLoadingView)
+    public VideoLoadingContext(Action onVideoClosed) : base(UIType.VideoLoadingView)
     {
         // += on a new, empty field leaves exactly the given callback.
-        this.onVideClosed += onVideClosed;
+        this.onVideoClosed += onVideoClosed;
     }
 }

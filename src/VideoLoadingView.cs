@@ -35,10 +35,10 @@ public class VideoLoadingView : BaseView {
     public void OnClose()
     {
         // Without a callback the close button does nothing and the spinner stays.
-        if(mContext.onVideClosed != null)
+        if(mContext.onVideoClosed != null)
         {
             ContextManager.Instance.Pop(UIType.VideoLoadingView, true);
-            mContext.onVideClosed();
+            mContext.onVideoClosed();
         }
     }
 }
