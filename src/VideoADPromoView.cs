@@ -91,11 +91,10 @@ public class VideoADPromoView : AnimateView {
             {
                 TaskDataDailyVideo.update();
                 GameData.DecreaseVideoADCount();
-                // Passed to AddCoin as its extra argument; the shown code does not show what it
-                // scales.
-                float doubleCoin = 0.1f;
+                // The coins are added, and the change announced, 0.1 s later.
+                float coinDelayTime = 0.1f;
                 int coinAdd = MonoSingleton<ServerConfig>.Instance.ServerData.adsettings.videoReward;
-                GameData.GetPlayerData().AddCoin(coinAdd, enCoinChangeType.video, true, doubleCoin);
+                GameData.GetPlayerData().AddCoin(coinAdd, enCoinChangeType.video, true, coinDelayTime);
 
             }
         }
