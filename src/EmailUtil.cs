@@ -56,8 +56,8 @@ public class EmailUtil
             sign = "-";
         }
         // An offset of 8 hours gives "GMT+0800(CST)", one of -5 hours "GMT-0500(CST)".
-        string evalue = "GMT" + sign + Math.Abs(hour).ToString("00") + "00(CST)";
-        sb.AppendLine("TimeZone=" + evalue);
+        string timeZone = "GMT" + sign + Math.Abs(hour).ToString("00") + "00(CST)";
+        sb.AppendLine("TimeZone=" + timeZone);
 
         sb.AppendLine("Screen=" + Screen.width + "x" + Screen.height);
         sb.AppendLine("Language=" + Application.systemLanguage);

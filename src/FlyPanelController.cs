@@ -86,14 +86,14 @@ public class FlyPanelController : MonoBehaviour {
         // Offset from the start point to the second point. Each child lands at its original layout
         // position shifted by this offset, so the prefab's child layout sets the spread of the
         // coins.
-        Vector3 tempEndPoint = secondPoint - startPoint;
+        Vector3 offset = secondPoint - startPoint;
         foreach (RectTransform child in panel.GetComponent<RectTransform>()) {
             Vector3 childEndPos = child.position;
             child.gameObject.SetActive(true);
             // Every child begins at the start point with z forced to 0, then jumps back out to its
             // own layout position. Children are staggered by 0.02s per index.
             child.position = new Vector3(startPoint.x, startPoint.y, 0);
-            mySequence.Insert(index * interval, child.DOJump(childEndPos + tempEndPoint, 1, 2, JUMP_DURATION));
+            mySequence.Insert(index * interval, child.DOJump(childEndPos + offset, 1, 2, JUMP_DURATION));
             index++;
         }
 

@@ -193,14 +193,14 @@ public class LevelSettleMentView : AnimateView {
 		this.reset();
 		bool hasLevelUpCoin = false;
 		if (UIQueueTempData.PlayerExpQueue.Count > 0) {
-			PlayerExpValueChangee t = UIQueueTempData.PlayerExpQueue.Peek ();
-			this.txtPlayerLevel.text = t.CurrentLevel.ToString();
-			this.textGold.text = "" + t.OldCoin;
-			int nextLevel = t.CurrentLevel + 1;
+			PlayerExpValueChangee expChange = UIQueueTempData.PlayerExpQueue.Peek ();
+			this.txtPlayerLevel.text = expChange.CurrentLevel.ToString();
+			this.textGold.text = "" + expChange.OldCoin;
+			int nextLevel = expChange.CurrentLevel + 1;
 			// The level-up coin check is skipped at or past the max level, so the gold bar never
 			// fades in there.
 			if (nextLevel < GameData.GetPlayerData ().GetMaxLevel ()) {
-				if (t.AfterValue >= MonoSingleton<ServerConfig>.GetInstance ().ServerData.userLevel.GetLevelExp (nextLevel)) {//升级
+				if (expChange.AfterValue >= MonoSingleton<ServerConfig>.GetInstance ().ServerData.userLevel.GetLevelExp (nextLevel)) {//升级
 					int giveCoin = MonoSingleton<ServerConfig>.GetInstance ().ServerData.userLevel.GetLevelUpCoin (nextLevel);
 					if (giveCoin > 0) {
 						hasLevelUpCoin = true;
@@ -240,12 +240,12 @@ public class LevelSettleMentView : AnimateView {
 		if (UIQueueTempData.PlayerExpQueue.Count > 0) {
 			// The queued change is removed here, after the Peek above, so a second view does not
 			// replay it.
-			PlayerExpValueChangee? y = UIQueueTempData.PlayerExpQueue.Dequeue ();
-			int originLevel =y.Value.CurrentLevel;
+			PlayerExpValueChangee? queuedChange = UIQueueTempData.PlayerExpQueue.Dequeue ();
+			int originLevel =queuedChange.Value.CurrentLevel;
 
-			if (y != null) {
-				float beforeValue = y.Value.BeforeValue;
-				float afterValue = y.Value.AfterValue;
+			if (queuedChange != null) {
+				float beforeValue = queuedChange.Value.BeforeValue;
+				float afterValue = queuedChange.Value.AfterValue;
 				int coinCount = 0;
 				int levelResult = 0;
 				UIExtension.DoSliderLevelAndExp (this, this.sliderExp, this.txtPlayerLevel, beforeValue, afterValue, originLevel, delegate(int level, int coin) {
