@@ -32,7 +32,7 @@ public class EmailUtil
         return WWW.EscapeURL(url).Replace("+", "%20");
     }
 
-    public static string getDefalutContent()
+    public static string getDefaultContent()
     {
         string content = string.Empty;
         StringBuilder sb = new StringBuilder();

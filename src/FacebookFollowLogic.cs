@@ -17,11 +17,11 @@ public class FacebookFollowLogic : BaseMonoSingleton<FacebookFollowLogic>, IDiap
 
     public bool NeedShow()
     {
-        var allavelsCount = GameData.GelAllCompletedLevels();
+        var allLevelsCount = GameData.GelAllCompletedLevels();
         var isShown = HPrefs.GetValue<bool>(KEY_FACEBOOK_FOLLOW_SHOWN);
 		// Needs more than 90 completed levels, so the 91st completion is the first that can
 		// trigger it.
-		if (allavelsCount > 90 && !isShown && PelvavikSceneManager.IsGame()) {
+		if (allLevelsCount > 90 && !isShown && PelvavikSceneManager.IsGame()) {
 			return true;
         }
         else

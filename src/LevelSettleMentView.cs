@@ -152,7 +152,7 @@ public class LevelSettleMentView : AnimateView {
 	/// </summary>
 	public override void OnEnter(BaseContext context) {
 		AdsManager.Instance.onRewardVideoComplete += OnVideoCompleted;
-		AdsManager.Instance.onRewardVideoClose += OnVideoCloseed;
+		AdsManager.Instance.onRewardVideoClose += OnVideoClosed;
 		levelUp = false;
 
 		mContext = context as LevelSettlementContext;
@@ -171,7 +171,7 @@ public class LevelSettleMentView : AnimateView {
 
 	public override void OnExit(BaseContext context) {
 		AdsManager.Instance.onRewardVideoComplete -= OnVideoCompleted;
-		AdsManager.Instance.onRewardVideoClose -= OnVideoCloseed;
+		AdsManager.Instance.onRewardVideoClose -= OnVideoClosed;
 		base.OnExit(context);
 	}
 
@@ -598,8 +598,8 @@ public class LevelSettleMentView : AnimateView {
 	}
 
 	// Result Video first
-	private void OnVideoCloseed(string from) {
-		LogUtil.Log ("levelSettleMentView: OnVideoCloseed " + from);
+	private void OnVideoClosed(string from) {
+		LogUtil.Log ("levelSettleMentView: OnVideoClosed " + from);
 		if (videoFrom.Equals (from)) {
             if (mContext.videoWatched) {
                 this.btnNoThanksComp.interactable = false;

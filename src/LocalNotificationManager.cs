@@ -10,7 +10,7 @@ public class LocalNotificationManager : MonoSingleton<LocalNotificationManager>
     /// <summary>
     /// On: the reminder is set for this time tomorrow; off: it is cancelled.
     /// </summary>
-    public void UpdateNoficication(bool enable)
+    public void UpdateNotification(bool enable)
     {
         if (enable)
         {

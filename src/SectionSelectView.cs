@@ -112,7 +112,7 @@ public class SectionSelectView : AnimateView
     {
         if (v)
         {
-            Toggle toggle = getActiveTogggle();
+            Toggle toggle = getActiveToggle();
             // The group reports again for the toggle already selected; this guard avoids
             // rebuilding the same list.
             if (currentSelectToggle == toggle) return;
@@ -126,7 +126,7 @@ public class SectionSelectView : AnimateView
         }
     }
 
-    Toggle getActiveTogggle()
+    Toggle getActiveToggle()
     {
         IEnumerable<Toggle> toggles = toggleGroup.ActiveToggles();
         foreach (var item in toggles)
@@ -154,7 +154,7 @@ public class SectionSelectView : AnimateView
         Clear();
         // Any toggle not named "ToggleStandard" counts as extended, so renaming that object in the
         // scene changes the list shown.
-        bool isExtend = getActiveTogggle().name != "ToggleStandard";
+        bool isExtend = getActiveToggle().name != "ToggleStandard";
         if (hasExtSections && isExtend)
         {
             // Marks the extended list as seen; this must run before InitNewFlag so the "new"
@@ -176,8 +176,8 @@ public class SectionSelectView : AnimateView
             var item = sections[i];
             // The position among sections of the same difficulty picks the colour below. For
             // example, the third "hard" section gets the key "HARD 2".
-            var sameDifficltySection = sections.FindAll(s => s.difficulty == item.difficulty);
-            var sameDifficltyIndex = sameDifficltySection.IndexOf(item);
+            var sameDifficultySection = sections.FindAll(s => s.difficulty == item.difficulty);
+            var sameDifficultyIndex = sameDifficultySection.IndexOf(item);
             var go = GameObject.Instantiate(sectionPrefab);
             go.SetActive(false);
             caches.Add(go);
@@ -254,7 +254,7 @@ public class SectionSelectView : AnimateView
             {
                 onItemClick(localIndex, item);
             });
-            go.GetComponent<Image>().color = LocalGlobalSetting.sectionItemColor.TryGet(item.difficulty.ToUpper() + " " + sameDifficltyIndex);
+            go.GetComponent<Image>().color = LocalGlobalSetting.sectionItemColor.TryGet(item.difficulty.ToUpper() + " " + sameDifficultyIndex);
 
             //根据在列表中的位置 设置Y坐标
             var posY = UIExtension.GetItemPosition(sections, i, -startPosition, -itemHeight, -spacingBottom);

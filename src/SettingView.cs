@@ -99,7 +99,7 @@ public class SettingView : BaseView
 
     public void OnBtnSendFeedbackClicked()
     {
-        EmailUtil.ContactUs(EmailUtil.getDefalutContent ());
+        EmailUtil.ContactUs(EmailUtil.getDefaultContent ());
     }
 
     public void OnLikeFacebookFanPageClicked()
@@ -119,7 +119,7 @@ public class SettingView : BaseView
     {
         HPrefs.SetValue<bool>("PUZZLEBOX_NOTIFICATION_SWITCH", value);
         // Passes the stored value read back, not the raw toggle value.
-        MonoSingleton<LocalNotificationManager>.Instance.UpdateNoficication(HPrefs.GetValue<bool>("PUZZLEBOX_NOTIFICATION_SWITCH", true));
+        MonoSingleton<LocalNotificationManager>.Instance.UpdateNotification(HPrefs.GetValue<bool>("PUZZLEBOX_NOTIFICATION_SWITCH", true));
     }
 
     public void OnNightModeToggleChanged(bool value)

@@ -21,7 +21,7 @@ public class ShareManager : BaseMonoSingleton<ShareManager>
 
     bool isInitialized { get { return shareLevelGameObject != null; } }
 
-    void InitializRes()
+    void InitializeRes()
     {
         if (!isInitialized)
         {
@@ -31,7 +31,7 @@ public class ShareManager : BaseMonoSingleton<ShareManager>
 
     public static void ShareLevelSettleMent(bool levelUp)
     {
-        MonoSingleton<ShareManager>.Instance.InitializRes();
+        MonoSingleton<ShareManager>.Instance.InitializeRes();
 
         GameObject go = GameObject.Instantiate<GameObject>(MonoSingleton<ShareManager>.Instance.shareLevelGameObject);
         if (go != null)
