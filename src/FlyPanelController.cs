@@ -116,7 +116,7 @@ public class FlyPanelController : MonoBehaviour {
             // The counter tween starts once, when the first coin arrives, and runs from oriGold to
             // oriGold + number.
             if (coinType == CoinType.First) {
-                Tween tween = goldText.DoIntValueTween(oriGold, oriGold + number);
+                goldText.DoIntValueTween(oriGold, oriGold + number);
                 goldInfoUI.showCoinReachAnim(animTime);
             }
             if (coinCallback != null) {

@@ -167,8 +167,6 @@ public class LevelSettleMentView : AnimateView {
 		StartCoroutine(InitUi());
 	}
 
-	private static Action vv;
-
 	public override void OnExit(BaseContext context) {
 		AdsManager.Instance.onRewardVideoComplete -= OnVideoCompleted;
 		AdsManager.Instance.onRewardVideoClose -= OnVideoClosed;
@@ -305,7 +303,7 @@ public class LevelSettleMentView : AnimateView {
 			// level text would stay unset.
 			int maxExp = MonoSingleton<ServerConfig>.GetInstance().ServerData.userLevel.GetLevelExp(levelPlayer.Level + 1);
 			this.txtPlayerLevel.text = levelPlayer.Level.ToString();
-			this.sliderExp.maxValue = (float) maxExp;
+			this.sliderExp.maxValue = maxExp;
 			this.sliderExp.value = levelPlayer.Exp;
 		}
 	}
@@ -359,9 +357,9 @@ public class LevelSettleMentView : AnimateView {
 	{
 		showAdDelay ();
 		Sequence btnDoSeq = DOTween.Sequence ();
-		Tween append = btnDoSeq.Append (this.closeBtn.transform.DOScale (Vector3.one, this.btnDuration));
-		Tween insert = btnDoSeq.Insert (0f, this.shareBtn.transform.DOScale (Vector3.one, this.btnDuration));
-		Tween insert2 = btnDoSeq.Insert (0f, this.nextBtn.transform.DOScale (Vector3.one, this.btnDuration));
+		btnDoSeq.Append (this.closeBtn.transform.DOScale (Vector3.one, this.btnDuration));
+		btnDoSeq.Insert (0f, this.shareBtn.transform.DOScale (Vector3.one, this.btnDuration));
+		btnDoSeq.Insert (0f, this.nextBtn.transform.DOScale (Vector3.one, this.btnDuration));
 		// The buttons are activated and zeroed only when the sequence starts, so the scale-up runs
 		// from 0 to 1 over btnDuration.
 		TweenSettingsExtensions.OnStart<Sequence> (btnDoSeq, delegate
@@ -407,17 +405,17 @@ public class LevelSettleMentView : AnimateView {
 		float _animSpeed = 0.04f;
 		Sequence zoomSequence = DOTween.Sequence ();
 		Transform bg = this.levelBg.GetComponent<Transform> ();
-		Tween append = zoomSequence.Append (bg.DOScale (new Vector3 (1.6f, 1.6f, 1.6f), _animSpeed * 4f));
-		Tween intervalTween = zoomSequence.AppendInterval (_animSpeed * 3f);
-		Tween append2 = zoomSequence.Append (bg.DOScale (new Vector3 (1f, 1f, 1f), _animSpeed * 5f));
-		Tween intervalTween2 = zoomSequence.AppendInterval (_animSpeed * 13f);
-		Tween insert = zoomSequence.Insert (0f, bg.DORotate (new Vector3 (0f, 0f, -8f), _animSpeed * 4f, RotateMode.Fast));
-		Tween insert2 = zoomSequence.Insert (_animSpeed * 4f, bg.DORotate (new Vector3 (0f, 0f, 0f), _animSpeed * 5f, RotateMode.Fast));
+		zoomSequence.Append (bg.DOScale (new Vector3 (1.6f, 1.6f, 1.6f), _animSpeed * 4f));
+		zoomSequence.AppendInterval (_animSpeed * 3f);
+		zoomSequence.Append (bg.DOScale (new Vector3 (1f, 1f, 1f), _animSpeed * 5f));
+		zoomSequence.AppendInterval (_animSpeed * 13f);
+		zoomSequence.Insert (0f, bg.DORotate (new Vector3 (0f, 0f, -8f), _animSpeed * 4f, RotateMode.Fast));
+		zoomSequence.Insert (_animSpeed * 4f, bg.DORotate (new Vector3 (0f, 0f, 0f), _animSpeed * 5f, RotateMode.Fast));
 		Transform tf = this.txtPlayerLevel.GetComponent<Transform> ();
 		tf.localScale = Vector3.zero;
-		Tween insert3 = zoomSequence.Insert (0f, tf.DOScale (new Vector3 (1.4f, 1.4f, 1.4f), _animSpeed * 6f));
-		Tween insert4 = zoomSequence.Insert (_animSpeed*10, tf.DOScale (new Vector3 (0.8f, 0.8f, 0.8f), _animSpeed * 3f));
-		Tween insert5 = zoomSequence.Insert (_animSpeed*13, tf.DOScale (Vector3.one, _animSpeed * 3f));
+		zoomSequence.Insert (0f, tf.DOScale (new Vector3 (1.4f, 1.4f, 1.4f), _animSpeed * 6f));
+		zoomSequence.Insert (_animSpeed*10, tf.DOScale (new Vector3 (0.8f, 0.8f, 0.8f), _animSpeed * 3f));
+		zoomSequence.Insert (_animSpeed*13, tf.DOScale (Vector3.one, _animSpeed * 3f));
 	}
 
 	void OnEnable() {
@@ -612,7 +610,7 @@ public class LevelSettleMentView : AnimateView {
                 int watchVideoReward = (int)(MonoSingleton<ServerConfig>.Instance.ServerData.@global.levelUpReward * mContext.addedCoin);
                 TweenSettingsExtensions.OnComplete (DOTween.To (delegate (float x) {
                     this.goldText.text = "" + (int)x;
-                }, (float)mContext.addedCoin, (float)watchVideoReward, 0.5f), delegate
+                }, mContext.addedCoin, watchVideoReward, 0.5f), delegate
                 {
                     // Taken before AddCoin runs, so the count-up starts from the balance before
                     // the bonus.
