@@ -51,7 +51,7 @@ public class AdsManager : MonoBehaviour {
     }
     public static bool isAdsRemoved()
     {
-        return PlayerPrefs.GetInt("ads_removed", 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt("ads_removed", 0) == 1;
     }
 
 

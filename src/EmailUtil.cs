@@ -8,8 +8,7 @@ public class EmailUtil
     {
         string email = "pb_support@puzzle-studio.example";
 
-        string os = string.Empty;
-        os = "Android";
+        string os = "Android";
 
         string subject = "PuzzleBox V" + Application.version + " " + os;
 
@@ -34,7 +33,6 @@ public class EmailUtil
 
     public static string getDefaultContent()
     {
-        string content = string.Empty;
         StringBuilder sb = new StringBuilder();
         sb.AppendLine("--------------------------");
         sb.AppendLine("Please don't delete the important info below!");
@@ -61,7 +59,6 @@ public class EmailUtil
 
         sb.AppendLine("Screen=" + Screen.width + "x" + Screen.height);
         sb.AppendLine("Language=" + Application.systemLanguage);
-        content = sb.ToString();
-        return content;
+        return sb.ToString();
     }
 }

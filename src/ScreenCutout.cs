@@ -9,15 +9,12 @@ public class ScreenCutout
 
     public static float GetTopHeight()
     {
-        float height = 45 * 2;
-
-        return height;
+        return 45 * 2;
     }
 
 
     public static float GetBottomHeight()
     {
-        float height = 51 * 2;
-        return height;
+        return 51 * 2;
     }
 }

@@ -419,8 +419,7 @@ public class SectionSelectView : AnimateView
             var newSectionIndex = sections.FindIndex(s => s.Id == mContext.newAchSectionId);
             // Scrolls the new section toward the middle. With 10 sections and index 4 this gives 1
             // - 4/10 = 0.6; the last section gives 0, the bottom.
-            var v = (newSectionIndex + 1) == sections.Count ? 0 : 1 - (float)newSectionIndex / sections.Count;
-            scrollRect.verticalNormalizedPosition = v;
+            scrollRect.verticalNormalizedPosition = (newSectionIndex + 1) == sections.Count ? 0 : 1 - (float)newSectionIndex / sections.Count;
         }
 
         //循环每个贴图播放动画
@@ -486,7 +485,6 @@ public class SectionSelectView : AnimateView
 
     void InitNewFlag()
     {
-        bool flag = getExtSectionFlag();
-        imgFlagNew.gameObject.SetActive(flag);
+        imgFlagNew.gameObject.SetActive(getExtSectionFlag());
     }
 }

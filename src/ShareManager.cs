@@ -178,11 +178,9 @@ public class ShareManager : BaseMonoSingleton<ShareManager>
             platform = 2;
         }
 
-        string shareUrl = shareHost + "?p="
+        return shareHost + "?p="
                           + platform
                           + "&f=" + (int)from;
-
-        return shareUrl;
     }
 
 
