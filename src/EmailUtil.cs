@@ -8,8 +8,7 @@ public class EmailUtil
     {
         string email = "pb_support@puzzle-studio.example";
 
-        string os = string.Empty;
-        os = "Android";
+        string os = "Android";
 
         string subject = "PuzzleBox V" + Application.version + " " + os;
 
@@ -32,9 +31,8 @@ public class EmailUtil
         return WWW.EscapeURL(url).Replace("+", "%20");
     }
 
-    public static string getDefalutContent()
+    public static string getDefaultContent()
     {
-        string content = string.Empty;
         StringBuilder sb = new StringBuilder();
         sb.AppendLine("--------------------------");
         sb.AppendLine("Please don't delete the important info below!");
@@ -56,12 +54,11 @@ public class EmailUtil
             sign = "-";
         }
         // An offset of 8 hours gives "GMT+0800(CST)", one of -5 hours "GMT-0500(CST)".
-        string evalue = "GMT" + sign + Math.Abs(hour).ToString("00") + "00(CST)";
-        sb.AppendLine("TimeZone=" + evalue);
+        string timeZone = "GMT" + sign + Math.Abs(hour).ToString("00") + "00(CST)";
+        sb.AppendLine("TimeZone=" + timeZone);
 
         sb.AppendLine("Screen=" + Screen.width + "x" + Screen.height);
         sb.AppendLine("Language=" + Application.systemLanguage);
-        content = sb.ToString();
-        return content;
+        return sb.ToString();
     }
 }
