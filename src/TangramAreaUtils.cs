@@ -81,10 +81,10 @@ public class TangramAreaUtils : MonoBehaviour
         // change in screen size is not picked up.
         if (worldScreenInfo.Equals(Vector3.zero))
         {
-            // Despite the name, this is the top-right screen corner. Its world position gives the
-            // half-extent of the view when the camera is centred on the origin.
-            Vector3 screenBottomRight = new Vector3(Screen.width, Screen.height, 0f);
-            worldScreenInfo = Camera.main.ScreenToWorldPoint(screenBottomRight);
+            // The top-right screen corner. Its world position gives the half-extent of the view
+            // when the camera is centred on the origin.
+            Vector3 screenTopRight = new Vector3(Screen.width, Screen.height, 0f);
+            worldScreenInfo = Camera.main.ScreenToWorldPoint(screenTopRight);
         }
 
         return worldScreenInfo;
@@ -256,15 +256,15 @@ public class TangramAreaUtils : MonoBehaviour
         return gameAreaEdgeTriangles;
     }
 
-    private Vector2[] V3ToV2(Vector3[] tmp)
+    private Vector2[] V3ToV2(Vector3[] vectors)
     {
-        Vector2[] tmp1 = new Vector2[tmp.Length];
-        for (int i = 0; i < tmp.Length; i++)
+        Vector2[] result = new Vector2[vectors.Length];
+        for (int i = 0; i < vectors.Length; i++)
         {
-            tmp1[i] = new Vector2(tmp[i].x, tmp[i].y);
+            result[i] = new Vector2(vectors[i].x, vectors[i].y);
         }
 
-        return tmp1;
+        return result;
     }
 
     /// <summary>

@@ -15,7 +15,6 @@ public class TangramChcekCollisionUtils {
         // Returns the index into controllers of the first piece hit, COLLISION_EDGE if the piece
         // leaves the play area, else COLLISION_NO. Piece-on-piece overlap is checked before the
         // edge test.
-        float startTime = Time.realtimeSinceStartup;
         TangramPieceData pieceData = controller.getPieceData();
         // Triangles are index triples into the vertex list, so the loop steps by 3; a length not
         // divisible by 3 would read past the end.
@@ -29,7 +28,6 @@ public class TangramChcekCollisionUtils {
             Vector3 circle_A3 = pieceData.getVertexs () [controllerTriangles [index + 2]] * controller.gameObject.transform.localScale.x;
             
             Quaternion selfRotation = controller.gameObject.GetComponent<Transform> ().rotation;
-            Vector3 euler = selfRotation * circle_A1;
             // Local vertex is scaled, then rotated, then offset by world position; changing this
             // order moves the triangle.
             circle_A1 = selfRotation * circle_A1 + controller.gameObject.transform.position;
@@ -46,18 +44,18 @@ public class TangramChcekCollisionUtils {
                 if (controllers[i].isInSelectedArea()) {
                     continue;
                 }
-                PieceController result = controllers [i]; 
-                TangramPieceData otherData = result.getPieceData ();
+                PieceController other = controllers [i]; 
+                TangramPieceData otherData = other.getPieceData ();
                 int[] otherTriangles = otherData.getTriangles ();
                 for (int j = 0; j < otherData.getTriangles().Length; j += 3) {
                     // 获取第二个三角形的所有顶点
-                    Vector3 circle_B1 = otherData.getVertexs () [otherTriangles [j]] * result.gameObject.transform.localScale.x;
-                    Vector3 circle_B2 = otherData.getVertexs () [otherTriangles [j + 1]] * result.gameObject.transform.localScale.x;
-                    Vector3 circle_B3 = otherData.getVertexs () [otherTriangles [j + 2]] * result.gameObject.transform.localScale.x;
+                    Vector3 circle_B1 = otherData.getVertexs () [otherTriangles [j]] * other.gameObject.transform.localScale.x;
+                    Vector3 circle_B2 = otherData.getVertexs () [otherTriangles [j + 1]] * other.gameObject.transform.localScale.x;
+                    Vector3 circle_B3 = otherData.getVertexs () [otherTriangles [j + 2]] * other.gameObject.transform.localScale.x;
                     Quaternion rotation = controllers[i].gameObject.GetComponent<Transform> ().rotation;
-                    circle_B1 = rotation * circle_B1 + result.gameObject.transform.position;
-                    circle_B2 = rotation * circle_B2 + result.gameObject.transform.position;
-                    circle_B3 = rotation * circle_B3 + result.gameObject.transform.position;
+                    circle_B1 = rotation * circle_B1 + other.gameObject.transform.position;
+                    circle_B2 = rotation * circle_B2 + other.gameObject.transform.position;
+                    circle_B3 = rotation * circle_B3 + other.gameObject.transform.position;
                     
                     LogUtil.LogError("============" + controllers[i].getIndex() + " rotation:" + rotation.eulerAngles + " B1:" + circle_B1 + " B2:" + circle_B2 + " B3:" + circle_B3);
                     // 判断当前碰撞堆里的两个三角形是否碰撞,发生碰撞
@@ -73,7 +71,6 @@ public class TangramChcekCollisionUtils {
         if (checkOutSideEdge(controller)) {
             return TangramLevelLoader.COLLISION_EDGE;
         }
-        float costTime = Time.realtimeSinceStartup - startTime;
         return TangramLevelLoader.COLLISION_NO;
     }
 
