@@ -338,9 +338,9 @@ public class TangramLevelLoader : MonoBehaviour {
         // The order is fixed by level number, not random, so a reset gives the same tray order.
         // Even levels swap every other element with its mirror. With 5 pieces, i runs 0..1 and
         // only i=0 swaps, exchanging 0 and 4.
-        bool _chuo_isolate = level % 2 == 0;
+        bool _isEvenLevel = level % 2 == 0;
 
-        if(_chuo_isolate)
+        if(_isEvenLevel)
         {
             for (int i = 0; i < _retList.Count / 2; i++)
             {
@@ -872,18 +872,16 @@ public class TangramLevelLoader : MonoBehaviour {
     /// </summary>
     public bool checkInside(Vector3 point, PieceController controller)
     {
-        Vector3 returnPos = point;
-        PieceController pc = controller;
-        TangramPieceData pd = pc.getPieceData();
+        TangramPieceData pd = controller.getPieceData();
         int[] trianglesArray = pd.getTriangles();
 
         for (int k = 0; k < pd.getTriangles().Length; k += 3)
         {
-            Vector3 __v0 = pd.getVertexs()[trianglesArray[k]] * pc.gameObject.transform.localScale.x + pc.gameObject.transform.position;
-            Vector3 __v1 = pd.getVertexs()[trianglesArray[k + 1]] * pc.gameObject.transform.localScale.x + pc.gameObject.transform.position;
-            Vector3 __v2 = pd.getVertexs()[trianglesArray[k + 2]] * pc.gameObject.transform.localScale.x + pc.gameObject.transform.position;
+            Vector3 __v0 = pd.getVertexs()[trianglesArray[k]] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
+            Vector3 __v1 = pd.getVertexs()[trianglesArray[k + 1]] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
+            Vector3 __v2 = pd.getVertexs()[trianglesArray[k + 2]] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
 
-            if (TangramCheckCollision.IsPointInTriangle(returnPos, __v0, __v1, __v2))
+            if (TangramCheckCollision.IsPointInTriangle(point, __v0, __v1, __v2))
             {
                 return true;
             }
@@ -1077,11 +1075,11 @@ public class TangramLevelLoader : MonoBehaviour {
         texturesIndex.Clear();
 
         // A single coin flip per level picks which of the two colour tables every piece uses.
-        bool model = UnityEngine.Random.Range(0, 2) == 0;
+        bool useColorMode1 = UnityEngine.Random.Range(0, 2) == 0;
 
         for (int i = 0; i < pieceCount; i++)
         {
-            colorsIndex.Add(getTextureIndex(model , pieceCount , i));
+            colorsIndex.Add(getTextureIndex(useColorMode1 , pieceCount , i));
             // Textures cycle through pieceTextures by slot, so pieceTextures must not be empty.
             texturesIndex.Add(i % pieceTextures.Length);
         }

@@ -108,7 +108,7 @@ public class TangramLevelSelectorItem : MonoBehaviour
     {
         Vector3 worldScreenInfo = TangramAreaUtils.Instance.getScreenEdgeInWorld();
         float wWidth = (worldScreenInfo.x * 2) * (300 / (float) Screen.width);
-        float scale = wWidth / (float) cellCount;
+        float scale = wWidth / cellCount;
         scale = scale * (Screen.width / (2f * worldScreenInfo.x));
         return scale;
     }
