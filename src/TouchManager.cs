@@ -111,8 +111,8 @@ public class TouchManager : MonoBehaviour
         TangramLevelGenerator2.instance.nodes[y][x].setAsCurrentSelected(false);
         selectPoints.RemoveAt(selectPoints.Count - 1);
 
-        List<int> tmpPieceIndex = TangramLevelGenerator2.instance.pieceIndex;
-        int beforePieceStartIndex = tmpPieceIndex[tmpPieceIndex.Count - 1];
+        List<int> pieceIndex = TangramLevelGenerator2.instance.pieceIndex;
+        int beforePieceStartIndex = pieceIndex[pieceIndex.Count - 1];
 
         List<TangramPieceData> pieceDatas = TangramLevelGenerator2.instance.pieceDatas;
 
@@ -121,9 +121,9 @@ public class TouchManager : MonoBehaviour
         if (selectPoints.Count > 0 && !isPieceEndIndex(selectPoints.Count - 1))
         {
             int pieceStartIndex = getPieceStartIndex(selectPoints.Count - 1);
-            int removeCount = tmpPieceIndex.RemoveAll(startIndex => startIndex > pieceStartIndex);
+            int removeCount = pieceIndex.RemoveAll(startIndex => startIndex > pieceStartIndex);
             if (removeCount > 0) {
-                LogUtil.Log("清掉下一个节点的开始信息" + tmpPieceIndex.Count );
+                LogUtil.Log("清掉下一个节点的开始信息" + pieceIndex.Count );
             }
         }
 
@@ -132,7 +132,7 @@ public class TouchManager : MonoBehaviour
             // A completed piece has data but no following start entry. When the data count reaches
             // the number of starts, the undone point had closed a piece, so that piece's data is
             // removed.
-            if (pieceDatas.Count >= tmpPieceIndex.Count) 
+            if (pieceDatas.Count >= pieceIndex.Count) 
             {
                 pieceDatas.RemoveAt(pieceDatas.Count - 1);
                 LogUtil.Log("去掉图形数据" + pieceDatas.Count);
@@ -171,13 +171,13 @@ public class TouchManager : MonoBehaviour
      */ 
     private int getPieceStartIndex(int selectPointsIndex)
     {
-        List<int> tmpPieceIndex = TangramLevelGenerator2.instance.pieceIndex;
+        List<int> pieceIndex = TangramLevelGenerator2.instance.pieceIndex;
         List<Vector3> selectPoints = TangramLevelGenerator2.instance.selectPoints;
-        for (int i = tmpPieceIndex.Count - 1; i >= 0; i--)
+        for (int i = pieceIndex.Count - 1; i >= 0; i--)
         {
-            if (selectPointsIndex >= tmpPieceIndex[i])
+            if (selectPointsIndex >= pieceIndex[i])
             {
-                return tmpPieceIndex[i];
+                return pieceIndex[i];
             }
         }
 
