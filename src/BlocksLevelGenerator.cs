@@ -71,7 +71,7 @@ public class BlocksLevelGenerator : MonoBehaviour
     /// The board's outline as closed paths (last point = first) from the board's start corner, one
     /// cell = getOneCellWidth(). The path of largest area (the outer edge) comes first, holes after.
     /// </summary>
-    public static List<List<Vector3>> getSelectColliderPos1(List<List<int>> cells)
+    public static List<List<Vector3>> getBoardOutlines(List<List<int>> cells)
     {
         // Boundary edges keyed by start corner (column * 1000 + row), directed with the board on
         // their left: outer edges run anticlockwise, holes clockwise.

@@ -389,11 +389,11 @@ public class BlocksLevelLoader : MonoBehaviour
         List<BlocksPieceData> datas = BlocksLevelGenerator.generatePieceData(levelData);
         // This holds the largest row or column count over all pieces. Pieces are scaled by it, so
         // the biggest piece in either direction fits its slot.
-        int maxPieceColumnCount = 0;
+        int maxPieceSpan = 0;
         for (int m = 0; m < datas.Count; m++)
         {
-            maxPieceColumnCount = Mathf.Max(maxPieceColumnCount, datas[m].getColumnCount());
-            maxPieceColumnCount = Mathf.Max(maxPieceColumnCount, datas[m].getRowCount());
+            maxPieceSpan = Mathf.Max(maxPieceSpan, datas[m].getColumnCount());
+            maxPieceSpan = Mathf.Max(maxPieceSpan, datas[m].getRowCount());
         }
 
         // Choose a palette only when none is kept, so a reset keeps the current colours.
@@ -428,7 +428,7 @@ public class BlocksLevelLoader : MonoBehaviour
         // One scale for all pieces, so the largest piece fills the smaller side of a slot. For
         // example, a 235 by 180 slot, a max size of 3 and a cell of 60 at scale 1 give 180 / 3 /
         // 60 = 1.0.
-        float pieceScale = Mathf.Min(gridHeight, gridWidth) / maxPieceColumnCount / (BlocksAreaUtils.CELL_ORI_WIDTH_PIXEL * BlocksAreaUtils.instance.getGameAreaCellScale());
+        float pieceScale = Mathf.Min(gridHeight, gridWidth) / maxPieceSpan / (BlocksAreaUtils.CELL_ORI_WIDTH_PIXEL * BlocksAreaUtils.instance.getGameAreaCellScale());
         float startX = BlocksAreaUtils.instance.getSelectAreaStartPos().x + gridWidth / 2;
         // Row 0 starts at the top of the selection area, one slot height below its top edge.
         float startY = BlocksAreaUtils.instance.getSelectAreaStartPos().y + BlocksAreaUtils.instance.getGameSelectBounds().y - gridHeight;
@@ -488,7 +488,7 @@ public class BlocksLevelLoader : MonoBehaviour
             Destroy(edgeGameObjects[i]);
         }
         edgeGameObjects.Clear();
-        List<List<Vector3>> positions = BlocksLevelGenerator.getSelectColliderPos1(levelData.getCellsStatus());
+        List<List<Vector3>> positions = BlocksLevelGenerator.getBoardOutlines(levelData.getCellsStatus());
         Vector2 startPos = BlocksAreaUtils.instance.getGameAreaStartPos();
         Vector3 startPos3 = new Vector3(startPos.x, startPos.y, 0);
         for (int i = 0; i < positions.Count; i++)

@@ -105,13 +105,13 @@ public class BlocksRulesTests : IDisposable
         BlocksAreaUtils.instance.setCellCount(3);
         const int X = BlocksLevelGenerator.STATUS_NO_CELL;
         // a 3x3 ring: the outer square, then the hole
-        var ring = BlocksLevelGenerator.getSelectColliderPos1(Grid(new[] { 1, 1, 2 }, new[] { 1, X, 2 }, new[] { 3, 3, 2 }));
+        var ring = BlocksLevelGenerator.getBoardOutlines(Grid(new[] { 1, 1, 2 }, new[] { 1, X, 2 }, new[] { 3, 3, 2 }));
         Assert.Equal(2, ring.Count);
         Assert.Equal(Square(0, 900), Corners(ring[0]));
         Assert.Equal(Square(300, 600), Corners(ring[1]));
         Assert.All(ring, path => Assert.Equal(path[0], path[path.Count - 1]));
         // two cells meeting only at a corner are outlined one by one
-        var diagonal = BlocksLevelGenerator.getSelectColliderPos1(Grid(new[] { 1, X, X }, new[] { X, 2, X }, new[] { X, X, X }));
+        var diagonal = BlocksLevelGenerator.getBoardOutlines(Grid(new[] { 1, X, X }, new[] { X, 2, X }, new[] { X, X, X }));
         Assert.Equal(new[] { Square(0, 300), Square(300, 600) }, diagonal.Select(Corners).OrderBy(c => c.Min()).ToArray());
     }
 
