@@ -28,7 +28,6 @@ public class BlocksBackgroundManager : MonoBehaviour {
 		float width = BlocksAreaUtils.instance.getGameAreaWidth () / BlocksAreaUtils.CELL_COUNT;
 		List<List<int>> cellStatus = levelData.getCellsStatus ();
 		for (int i = 0; i < BlocksAreaUtils.CELL_COUNT; i++) {
-			List<int> rowCells = new List<int> ();
 			for (int j = 0; j < BlocksAreaUtils.CELL_COUNT; j++) {
 				// Only statuses at or above STATUS_TAKED_START get a background cell.
 				if (cellStatus [i] [j] >=BlocksLevelGenerator.STATUS_TAKED_START) {

@@ -186,9 +186,9 @@ public class BlocksLevelSelector : MonoBehaviour {
 	public void exchange(){
 		int oriIndex = int.Parse (oriIndexText.text) - 1;
 		int newIndex =int.Parse (newIndexText.text) - 1;
-		BlocksLevelData index = levels [oriIndex];
+		BlocksLevelData level = levels [oriIndex];
 		levels [oriIndex] = levels [newIndex];
-		levels [newIndex] = index;
+		levels [newIndex] = level;
 		ScrollList.RefillCells (0);
 	}
 	public void insert(){
@@ -196,9 +196,9 @@ public class BlocksLevelSelector : MonoBehaviour {
 		int newIndex =int.Parse (newIndexText.text) - 1;
 		// Moving up: remove first, then insert at the target.
 		if (oriIndex > newIndex) {
-			BlocksLevelData index = levels [oriIndex];
+			BlocksLevelData level = levels [oriIndex];
 			levels.RemoveAt (oriIndex); 
-			levels.Insert (newIndex, index);
+			levels.Insert (newIndex, level);
 		} else if (oriIndex < newIndex) {
 			// Moving down: inserting one past the target keeps oriIndex pointing at the original, and removing
 			// it shifts the copy back onto newIndex.
