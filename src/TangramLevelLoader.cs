@@ -80,10 +80,10 @@ public class TangramLevelLoader : MonoBehaviour {
         shadowColors[19] = parseColorStr("#6969777f");
     }
 
-    private void initTextures()
+    private void initColorModes()
     {
         // Keyed by piece count, and each list holds exactly that many entries. The values are
-        // 1-based keys into pieceColors, and getTextureIndex subtracts 1. Counts with no entry
+        // 1-based keys into pieceColors, and getColorIndex subtracts 1. Counts with no entry
         // fall back to cycling through all colours.
         colorMode1[4] = new List<int> { 1, 13, 11, 6 };
         colorMode2[4] = new List<int> { 11, 13, 5, 2 };
@@ -142,7 +142,7 @@ public class TangramLevelLoader : MonoBehaviour {
         if(shadowColors.Count == 0)
         {
             initColors();
-            initTextures();
+            initColorModes();
         }
     }
 
@@ -167,9 +167,9 @@ public class TangramLevelLoader : MonoBehaviour {
         // shrinking list.
         for (int i = controllers.Count, j = 0; j < i; j++)
         {
-            PieceController temp = controllers[0];
+            PieceController controller = controllers[0];
             controllers.RemoveAt(0);
-            Destroy(temp.gameObject);
+            Destroy(controller.gameObject);
         }
 
         // init() also runs on reset, so every piece from the previous build is destroyed before
@@ -827,8 +827,6 @@ public class TangramLevelLoader : MonoBehaviour {
             Vector3 v1 = pd.getVertexs()[trianglesArray[k + 1]] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
             Vector3 v2 = pd.getVertexs()[trianglesArray[k + 2]] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
 
-            Vector3 returnPos = Vector3.Lerp(Vector3.Lerp(v0, v1, 0.7f), Vector3.Lerp(v1, v2, 0.25f), 0.35f);
-
             for (int i = 0; i < controllers.Count; i++)
             {
                 if (i == controller.getIndex())
@@ -1079,7 +1077,7 @@ public class TangramLevelLoader : MonoBehaviour {
 
         for (int i = 0; i < pieceCount; i++)
         {
-            colorsIndex.Add(getTextureIndex(useColorMode1 , pieceCount , i));
+            colorsIndex.Add(getColorIndex(useColorMode1 , pieceCount , i));
             // Textures cycle through pieceTextures by slot, so pieceTextures must not be empty.
             texturesIndex.Add(i % pieceTextures.Length);
         }
@@ -1091,7 +1089,7 @@ public class TangramLevelLoader : MonoBehaviour {
         texturesIndex.Clear();
     }
 
-    private int getTextureIndex(bool colorMode1, int pieceCount , int index)
+    private int getColorIndex(bool colorMode1, int pieceCount , int index)
     {
         Dictionary<int, List<int>> dic = null;
 
