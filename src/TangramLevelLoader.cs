@@ -80,10 +80,10 @@ public class TangramLevelLoader : MonoBehaviour {
         shadowColors[19] = parseColorStr("#6969777f");
     }
 
-    private void initTextures()
+    private void initColorModes()
     {
         // Keyed by piece count, and each list holds exactly that many entries. The values are
-        // 1-based keys into pieceColors, and getTextureIndex subtracts 1. Counts with no entry
+        // 1-based keys into pieceColors, and getColorIndex subtracts 1. Counts with no entry
         // fall back to cycling through all colours.
         colorMode1[4] = new List<int> { 1, 13, 11, 6 };
         colorMode2[4] = new List<int> { 11, 13, 5, 2 };
@@ -142,7 +142,7 @@ public class TangramLevelLoader : MonoBehaviour {
         if(shadowColors.Count == 0)
         {
             initColors();
-            initTextures();
+            initColorModes();
         }
     }
 
@@ -167,9 +167,9 @@ public class TangramLevelLoader : MonoBehaviour {
         // shrinking list.
         for (int i = controllers.Count, j = 0; j < i; j++)
         {
-            PieceController temp = controllers[0];
+            PieceController controller = controllers[0];
             controllers.RemoveAt(0);
-            Destroy(temp.gameObject);
+            Destroy(controller.gameObject);
         }
 
         // init() also runs on reset, so every piece from the previous build is destroyed before
@@ -338,9 +338,9 @@ public class TangramLevelLoader : MonoBehaviour {
         // The order is fixed by level number, not random, so a reset gives the same tray order.
         // Even levels swap every other element with its mirror. With 5 pieces, i runs 0..1 and
         // only i=0 swaps, exchanging 0 and 4.
-        bool _chuo_isolate = level % 2 == 0;
+        bool _isEvenLevel = level % 2 == 0;
 
-        if(_chuo_isolate)
+        if(_isEvenLevel)
         {
             for (int i = 0; i < _retList.Count / 2; i++)
             {
@@ -827,8 +827,6 @@ public class TangramLevelLoader : MonoBehaviour {
             Vector3 v1 = pd.getVertexs()[trianglesArray[k + 1]] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
             Vector3 v2 = pd.getVertexs()[trianglesArray[k + 2]] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
 
-            Vector3 returnPos = Vector3.Lerp(Vector3.Lerp(v0, v1, 0.7f), Vector3.Lerp(v1, v2, 0.25f), 0.35f);
-
             for (int i = 0; i < controllers.Count; i++)
             {
                 if (i == controller.getIndex())
@@ -872,18 +870,16 @@ public class TangramLevelLoader : MonoBehaviour {
     /// </summary>
     public bool checkInside(Vector3 point, PieceController controller)
     {
-        Vector3 returnPos = point;
-        PieceController pc = controller;
-        TangramPieceData pd = pc.getPieceData();
+        TangramPieceData pd = controller.getPieceData();
         int[] trianglesArray = pd.getTriangles();
 
         for (int k = 0; k < pd.getTriangles().Length; k += 3)
         {
-            Vector3 __v0 = pd.getVertexs()[trianglesArray[k]] * pc.gameObject.transform.localScale.x + pc.gameObject.transform.position;
-            Vector3 __v1 = pd.getVertexs()[trianglesArray[k + 1]] * pc.gameObject.transform.localScale.x + pc.gameObject.transform.position;
-            Vector3 __v2 = pd.getVertexs()[trianglesArray[k + 2]] * pc.gameObject.transform.localScale.x + pc.gameObject.transform.position;
+            Vector3 __v0 = pd.getVertexs()[trianglesArray[k]] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
+            Vector3 __v1 = pd.getVertexs()[trianglesArray[k + 1]] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
+            Vector3 __v2 = pd.getVertexs()[trianglesArray[k + 2]] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
 
-            if (TangramCheckCollision.IsPointInTriangle(returnPos, __v0, __v1, __v2))
+            if (TangramCheckCollision.IsPointInTriangle(point, __v0, __v1, __v2))
             {
                 return true;
             }
@@ -1077,11 +1073,11 @@ public class TangramLevelLoader : MonoBehaviour {
         texturesIndex.Clear();
 
         // A single coin flip per level picks which of the two colour tables every piece uses.
-        bool model = UnityEngine.Random.Range(0, 2) == 0;
+        bool useColorMode1 = UnityEngine.Random.Range(0, 2) == 0;
 
         for (int i = 0; i < pieceCount; i++)
         {
-            colorsIndex.Add(getTextureIndex(model , pieceCount , i));
+            colorsIndex.Add(getColorIndex(useColorMode1 , pieceCount , i));
             // Textures cycle through pieceTextures by slot, so pieceTextures must not be empty.
             texturesIndex.Add(i % pieceTextures.Length);
         }
@@ -1093,7 +1089,7 @@ public class TangramLevelLoader : MonoBehaviour {
         texturesIndex.Clear();
     }
 
-    private int getTextureIndex(bool colorMode1, int pieceCount , int index)
+    private int getColorIndex(bool colorMode1, int pieceCount , int index)
     {
         Dictionary<int, List<int>> dic = null;
 
