@@ -119,7 +119,7 @@ public class AdsManager : MonoBehaviour {
             return false;
         }
 
-        if (GameData.GelAllCompletedLevels() + 1 < RemoteConfig.Instance.interstitial_level_show)
+        if (GameData.GetAllCompletedLevels() + 1 < RemoteConfig.Instance.interstitial_level_show)
         {
             LogUtil.LogError("[TestInfo] 插页广告不显示:未达到云端数据关卡要求");
             return false;
@@ -164,7 +164,7 @@ public class AdsManager : MonoBehaviour {
             return;
         }
 
-        if (GameData.GelAllCompletedLevels() < RemoteConfig.Instance.banner_level_show)
+        if (GameData.GetAllCompletedLevels() < RemoteConfig.Instance.banner_level_show)
         {
             LogUtil.LogError("[TestInfo] banner广告不显示:未满足云端数据关卡要求");
             return;
@@ -186,7 +186,7 @@ public class AdsManager : MonoBehaviour {
             return;
         }
 
-        if (GameData.GelAllCompletedLevels() < RemoteConfig.Instance.banner_level_show)
+        if (GameData.GetAllCompletedLevels() < RemoteConfig.Instance.banner_level_show)
         {
             LogUtil.LogError("[TestInfo] banner广告不显示:未满足云端数据关卡要求");
             return;

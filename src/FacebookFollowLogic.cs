@@ -17,7 +17,7 @@ public class FacebookFollowLogic : BaseMonoSingleton<FacebookFollowLogic>, IDiap
 
     public bool NeedShow()
     {
-        var allLevelsCount = GameData.GelAllCompletedLevels();
+        var allLevelsCount = GameData.GetAllCompletedLevels();
         var isShown = HPrefs.GetValue<bool>(KEY_FACEBOOK_FOLLOW_SHOWN);
 		// Needs more than 90 completed levels, so the 91st completion is the first that can
 		// trigger it.

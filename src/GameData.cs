@@ -164,9 +164,9 @@ public class GameData
         return Instance.mGameLevelData.GetAllCompletedLevelsCount(gameType);
     }
 
-    public static int GelAllCompletedLevels()
+    public static int GetAllCompletedLevels()
     {
-        return Instance.mGameLevelData.GelAllCompletedLevels();
+        return Instance.mGameLevelData.GetAllCompletedLevels();
     }
     #endregion
 

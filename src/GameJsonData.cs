@@ -62,7 +62,7 @@ public class GameLevelData
     /// 所有完成的数量
     /// </summary>
     /// <returns></returns>
-    public int GelAllCompletedLevels()
+    public int GetAllCompletedLevels()
     {
         int num = 0;
         List<GameSectionsData>.Enumerator enumerator = mLevelProgress.GetEnumerator();

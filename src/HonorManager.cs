@@ -17,6 +17,6 @@ public class HonorManager
         {
             total += GameConfig.GetLevelsCount(game.EGameType);
         }
-        onResult(total == 0 ? 0 : Math.Min(99, GameData.GelAllCompletedLevels() * 100 / total));
+        onResult(total == 0 ? 0 : Math.Min(99, GameData.GetAllCompletedLevels() * 100 / total));
     }
 }

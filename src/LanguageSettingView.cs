@@ -17,7 +17,7 @@ public class LanguageSettingView : ItemListView
         foreach (enLanguage language in System.Enum.GetValues(typeof(enLanguage)))
         {
             var go = AddItem(languageItemPrefab, language.ToString());
-            go.transform.Find("Text").GetComponent<Text>().text = Localization.GetLoacalDisplayName(language);
+            go.transform.Find("Text").GetComponent<Text>().text = Localization.GetLocalDisplayName(language);
             go.transform.Find("selected").gameObject.SetActive(manager.GetLanguageType(manager.LanguageType) == language);
             string name = go.name;
             go.GetComponent<Button>().onClick.AddListener(() =>

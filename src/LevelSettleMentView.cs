@@ -512,7 +512,7 @@ public class LevelSettleMentView : AnimateView {
 		// Ads are shown only without the no-ads purchase, past the first-show level and outside
 		// guide levels, and then only once either the level count or the time since the last
 		// interstitial reaches its remote threshold.
-		return !GameData.HasBoughtNoAd () && (GameData.GelAllCompletedLevels() + 1 >= RemoteConfig.Instance.interstitial_level_show)
+		return !GameData.HasBoughtNoAd () && (GameData.GetAllCompletedLevels() + 1 >= RemoteConfig.Instance.interstitial_level_show)
 		       && (LevelManager.currentlevelCompleteCount >= RemoteConfig.Instance.interstitial_level_interval || (Util.GetCurrentTime () - AdsManager.Instance.lastInterstitialShowTime >= RemoteConfig.Instance.interstitial_time_interval))
 		       && !LevelManager.isGuideLevel ();
 	}

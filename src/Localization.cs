@@ -3,7 +3,7 @@
 /// </summary>
 public static class Localization
 {
-    public static string GetLoacalDisplayName(enLanguage language)
+    public static string GetLocalDisplayName(enLanguage language)
     {
         return MultiUtils.GetString("lang_" + language);
     }

@@ -134,7 +134,7 @@ public class SettingView : BaseView
 
 	void refreshLanguageText()
 	{
-        txtLanguageType.text = Localization.GetLoacalDisplayName( MonoSingleton<LanguagesManager>.Instance.GetLanguageType (MonoSingleton<LanguagesManager>.Instance.LanguageType) );
+        txtLanguageType.text = Localization.GetLocalDisplayName( MonoSingleton<LanguagesManager>.Instance.GetLanguageType (MonoSingleton<LanguagesManager>.Instance.LanguageType) );
 	}
 
     public void OnBtnCopyClicked()

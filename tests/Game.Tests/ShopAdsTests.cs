@@ -169,7 +169,7 @@ public class ShopAdsTests : IDisposable
     {
         AdsManager.Instance.loadInterstitial();
         Host.Frames(5);
-        int completed = GameData.GelAllCompletedLevels();
+        int completed = GameData.GetAllCompletedLevels();
         RemoteConfig.Instance.interstitial_level_show = completed + 2;
         Assert.DoesNotContain("[ads] interstitial shown", Printed(() => Assert.False(AdsManager.Instance.showInterstitial())));
         RemoteConfig.Instance.interstitial_level_show = completed + 1;
